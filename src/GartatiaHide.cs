@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GartatiaHide : MonoBehaviour {
+
+	void OnEnable () {
+	}
+}

@@ -1,0 +1,6 @@
+public class ProductInfo
+{
+        public string formattedPrice;
+        public string currencyCode;
+        public string productIdentifier;
+}
