@@ -667,6 +667,7 @@ public enum ENUM_IAP_PROMOTE_TYPE
 /// </summary>
 public enum COLLECT_EFFECT_TYPE
 {
+	INVALID = -1,  //无特效
 	HERO_EXP,  //英雄经验
 	FORCE,  //征服者积分
 	GEMS,   //钻石
@@ -681,6 +682,11 @@ public enum COLLECT_EFFECT_TYPE
 	CRYSTAL,
 	LUCKY_BAG,
 	Err,
+	TROOP_Shield,
+	BUILDING_FOOD,
+	TROOP_VALUE,
+	QUICK_USE,
+	UNIVERSAL,
 }
 public struct BaseDetail
 {

@@ -114,6 +114,7 @@ public partial class DynamicObjList
                     continue;
                 }
                 instantiate_obj = item.gameObject;
+                instantiate_obj_name = item.name;
                 m_item_pool.AddItem(item, false);
             }
         }
@@ -122,6 +123,8 @@ public partial class DynamicObjList
             Debug.LogError("Init Error! " + parent.name + " has no child!");
         }
         create_item_line_num = line_num;
+        create_item_height = height;
+        create_item_width = weight;
         m_direction = cur_direction;
         cur_dragable_camera = CreateCamera(panel, cur_direction);
         if (cur_dragable_camera == null)

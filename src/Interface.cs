@@ -42,7 +42,7 @@ public class Manager : MonoBehaviour {
 
 		BuglyReportManager.Init ();
 
-		SoundManager.Init ();
+		MusicManager.Init ();
 
 		IapPurchase.AsyncInitIapUtil();
 	}
@@ -60,7 +60,7 @@ public class Manager : MonoBehaviour {
 		ResourceManager.UnInit ();
 		AssetUpdateManager.UnInit ();
 		PluginManager.UnInit();
-		SoundManager.UnInit ();
+		MusicManager.UnInit ();
 
 		// The helper is destroyed and nulled, so the next startup creates a fresh one.
 		DestroyImmediate (managerHelper);

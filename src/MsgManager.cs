@@ -238,6 +238,10 @@ public class MsgManager
             {
                 Messenger.Broadcast<Hashtable>(key, param);
             }
+            if (!lua_ret.m_is_handled)
+            {
+                BaseController.HandleAction(key, param);
+            }
         }
         return lua_ret.m_is_cut;
     }

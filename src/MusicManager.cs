@@ -97,7 +97,7 @@ public class MusicManager : Manager
         }
 
         AudioClip audio = null;
-        if (!m_music_pool.GetObject(music, out audio))
+        if (!m_music_pool.GetObject(music, ref audio))
         {
             audio = LoadMusic(music);
         }

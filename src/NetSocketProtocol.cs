@@ -18,6 +18,9 @@ public class NetSocketProtocol : MonoBehaviour
 		FINISH    = 4,
 	}
 
+	// Request type of the operate log (its own send queue; fixed types 0, 16, 99 are taken).
+	public enum DBCommand { OPERATE_LOG = 98 }
+
 	/// <summary>
 	/// Error code put on requests that were dropped, replaced or timed out rather than answered by
 	/// the server.

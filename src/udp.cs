@@ -27,6 +27,7 @@ public static void Init()
     // Overrides the field initialisers. The host is resolved asynchronously below.
     m_ip = "203.0.113.11";
     m_port = 28001;
+    UrlReplaceModel.ReplaceHost(ref m_ip, ref m_port);
     Debug.Log("[UDPSender]init, ip:" + UDPSender.m_ip + ", port:" + UDPSender.m_port);
 
     IPAddress ipAddress = null;

@@ -56,6 +56,8 @@ namespace Pomelo.DotNetClient
         /// and 4 checksum, 17 bytes in all.
         /// </summary>
         public const int HEADER_LENGTH = 17;
+        // AsynchronousSocket reads this many bytes first; the total length in them counts the header.
+        public static int protocolHeadLen = HEADER_LENGTH;
 
         private static Random m_random;
 

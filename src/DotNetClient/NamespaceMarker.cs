@@ -1,0 +1,10 @@
+namespace DotNetClient
+{
+    /// <summary>
+    /// Holds nothing: the namespace DotNetClient is only imported (a using directive), and a namespace
+    /// exists only through a type in it.
+    /// </summary>
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Wing
+{
+    /// <summary>
+    /// Holds nothing: the namespace Wing is only imported (a using directive), and a namespace
+    /// exists only through a type in it.
+    /// </summary>
+    internal static class NamespaceMarker
+    {
+    }
+}
