@@ -34,6 +34,7 @@ public class Manager : MonoBehaviour {
 		TimerManager.Init ();
 		ResourceManager.Init ();
 		WindowManager.Init ();
+		SceneManager.Init ();
 		AssetUpdateManager.Init ();
 		SvrMetaManager.Init ();
 		// This runs after PluginManager.Init and hands every recorded plugin name and type to it.

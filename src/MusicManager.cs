@@ -532,7 +532,7 @@ public class MusicManager : Manager
 
         // 监听音乐播放
 
-        List<AudioSource> source_list = m_playing_hash[music];
+        List<AudioSource> source_list = m_playing_hash[AudioModel.MapAudioClip(music)];
         if (source_list.Count != 0)
         {
             AudioSource cur_music = source_list[0];

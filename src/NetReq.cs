@@ -92,7 +92,7 @@ public class NetReq
             {
                 m_service_type = (int)client_netio_protocol.SERVICES_TYPE.Http_GM;
             }
-            else if (command == "heart_beatt")
+            else if (command == "heart_beat")
             {
                 m_service_type = (int)client_netio_protocol.SERVICES_TYPE.Connection_BeginSocket;
             }

@@ -331,6 +331,7 @@ public class NetSocketProtocol : MonoBehaviour
 			if(end_time < Time.realtimeSinceStartup && nr.m_status != (int)REQUEST_STATUS.FINISH )
 			{
 				SetReqTimeOut( nr );
+				removeList.Add( nr );
 				Debuger.LogError("[NetSocketProtocol]" + nr.m_command + " request timeout, now reconnect socket, seq:" + nr.m_seq_num);
 
 				need_reconnect = true;
@@ -344,8 +345,6 @@ public class NetSocketProtocol : MonoBehaviour
 			NetSocket.needReconnect = need_reconnect;
 		}
 
-		// removeList is never filled here, so timed-out requests stay in m_session_hash marked
-		// FINISH.
 		for( int i = 0; i < removeList.Count; ++i )
 		{
 			m_session_hash.Remove( (int)removeList[i].m_seq_num );

@@ -278,7 +278,7 @@ public class UICameraManeger
 		{
 			m_layer_status_dic[free_layer] = true;
 		}
-		else if (m_layer_status_dic.Count <= CAMERA_END_LAYER - CAMERA_BEGIN_LAYER + 1)
+		else if (m_layer_status_dic.Count < CAMERA_END_LAYER - CAMERA_BEGIN_LAYER)
 		{
 			// Layers are handed out in order from CAMERA_BEGIN_LAYER, one per new key, so with 17
 			// and 32 the first call returns 17 and the tenth returns 26. A freed layer is reused

@@ -855,14 +855,12 @@ public class UITransform
 				return 0;
 			return render.sortingLayerID;
 		}
-		// The integer is written as the layer name through ToString. For example, 3 becomes the
-		// layer named "3". The same value then goes to the panels' numeric sortingLayerId.
 		set
 		{
 			Renderer[] renderers = m_trans.GetComponentsInChildren<Renderer>( true );
 			for( int i = 0, max_i = renderers.Length; i < max_i; ++i )
 			{
-				renderers[ i ].sortingLayerName = value.ToString();
+				renderers[ i ].sortingLayerID = value;
 			}
 			NGUISortingLayerID = value;
 		}

@@ -7,3 +7,14 @@ end
 -- ships none.
 function LoadBasePkg()
 end
+
+-- Coroutines waiting on a LuaWaitSeconds slot; LuaWaitSeconds calls CheckCoroutine(slot) when the
+-- slot's time is up, which resumes the coroutine kept there.
+waiting = {}
+function CheckCoroutine(slot)
+	local co = waiting[slot]
+	if co then
+		waiting[slot] = nil
+		coroutine.resume(co)
+	end
+end

@@ -19,7 +19,7 @@ public class SpringPosition : MonoBehaviour
 	{
 		Vector3 pos = worldSpace ? transform.position : transform.localPosition;
 		if (mThreshold == 0f) mThreshold = Mathf.Max((target - pos).sqrMagnitude * 0.0001f, 1e-10f);
-		float t = 1f - (float)Math.Exp(-strength * Time.deltaTime);
+		float t = 1f - (float)Math.Exp(-strength * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime));
 		pos = Vector3.Lerp(pos, target, t);
 		bool done = (target - pos).sqrMagnitude <= mThreshold;
 		if (done) pos = target;

@@ -91,9 +91,7 @@ public class UIDraggableCamera : MonoBehaviour
 		if (rootForBounds == null) return Vector2.zero;
 		Camera cam = GetComponent<Camera>();
 		float half_h = cam != null ? cam.orthographicSize : 0f;
-		float half_w = half_h;
-		if (cam != null && Screen.height > 0 && cam.rect.height > 0f)
-			half_w = half_h * cam.rect.width * Screen.width / (cam.rect.height * Screen.height);
+		float half_w = cam != null ? half_h * cam.aspect : 0f;
 		Vector3 c = transform.position;
 		Vector3 a = rootForBounds.InverseTransformPoint(new Vector3(c.x - half_w, c.y - half_h, c.z));
 		Vector3 b = rootForBounds.InverseTransformPoint(new Vector3(c.x + half_w, c.y + half_h, c.z));

@@ -1,8 +1,8 @@
 // Stand-in for Prime31's Google in-app billing plugin (GoogleIAB, GoogleIABManager): no store here, so
-// a purchase fails as not paid unless a test sets GoogleIAB.s_test_pay. Events fire at once, on the caller's thread.
+// a purchase fails as not paid unless a test sets GoogleIAB.s_test_pay (or s_test_cancel: the user cancels).
+// The store's catalogue holds the game's gem packs at the prices IapUtil shows. Events fire at once, on the caller's thread.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 namespace Prime31
@@ -24,8 +24,13 @@ namespace Prime31
     {
         /// <summary>Only for tests, set by the test's own call: purchases then succeed as paid. Nothing in the game sets it.</summary>
         public static bool s_test_pay = false;
+        /// <summary>Only for tests: an unpaid store dialog reports a cancel by the user instead of a failure.</summary>
+        public static bool s_test_cancel = false;
 
-        const int BILLING_RESPONSE_RESULT_ERROR = 6;
+        const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1, BILLING_RESPONSE_RESULT_ERROR = 6;
+        static readonly Dictionary<string, string> s_catalogue = new Dictionary<string, string> {
+            { "10gems6", "US$0.99" }, { "50gems6", "US$4.99" }, { "100gems6", "US$9.99" },
+            { "240gems6", "US$19.99" }, { "665gems6", "US$49.99" }, { "1600gems6", "US$99.99" } };
         static bool s_billing_supported = false;
         static Dictionary<string, GooglePurchase> s_owned = new Dictionary<string, GooglePurchase>();
 
@@ -43,7 +48,7 @@ namespace Prime31
             s_billing_supported = supported;
         }
 
-        /// <summary>Answers with the owned, unconsumed purchases and a SKU for each id, priced from its leading number (10gems6: US$1.00).</summary>
+        /// <summary>Answers with the owned, unconsumed purchases and a SKU for each asked id the catalogue holds.</summary>
         public static void queryInventory(string[] skus)
         {
             Debug.Log("[GoogleIAB] queryInventory " + (skus == null ? "null" : string.Join(",", skus)));
@@ -54,12 +59,7 @@ namespace Prime31
             }
             List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
             foreach (string sku in skus)
-            {
-                int digits = 0;
-                while (digits < sku.Length && char.IsDigit(sku[digits])) digits++;
-                double amount = digits == 0 ? 0 : double.Parse(sku.Substring(0, digits), CultureInfo.InvariantCulture) / 10;
-                infos.Add(new GoogleSkuInfo(sku, "US$" + amount.ToString("0.00", CultureInfo.InvariantCulture)));
-            }
+                if (s_catalogue.ContainsKey(sku)) infos.Add(new GoogleSkuInfo(sku, s_catalogue[sku]));
             if (GoogleIABManager.queryInventorySucceededEvent != null)
                 GoogleIABManager.queryInventorySucceededEvent(new List<GooglePurchase>(s_owned.Values), infos);
         }
@@ -69,7 +69,9 @@ namespace Prime31
             Debug.Log("[GoogleIAB] purchaseProduct " + sku + " payload " + developer_payload + (s_test_pay ? " (test pay)" : ""));
             if (!s_test_pay)
             {
-                if (GoogleIABManager.purchaseFailedEvent != null) GoogleIABManager.purchaseFailedEvent("Purchase not paid: no store here", BILLING_RESPONSE_RESULT_ERROR);
+                if (GoogleIABManager.purchaseFailedEvent == null) return;
+                if (s_test_cancel) GoogleIABManager.purchaseFailedEvent("User canceled", BILLING_RESPONSE_RESULT_USER_CANCELED);
+                else GoogleIABManager.purchaseFailedEvent("Purchase not paid: no store here", BILLING_RESPONSE_RESULT_ERROR);
                 return;
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();

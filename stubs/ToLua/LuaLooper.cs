@@ -1,7 +1,7 @@
-// Stand-in for ToLua's LuaLooper (global namespace, as GameMain names it): the per-frame companion
-// of LuaClient; here it gives the Lua garbage collector a step each frame.
-using UnityEngine;
+// Stand-in for ToLua's LuaLooper (global namespace): the per-frame companion of LuaClient; here it
+// gives the Lua garbage collector a step each frame.
 using LuaInterface;
+using UnityEngine;
 
 public class LuaLooper : MonoBehaviour
 {

@@ -143,6 +143,9 @@ namespace UnityEngine
     {
         [SerializeField] Sprite m_sprite;
         [SerializeField] Color m_color = Color.white;
+        static Material s_default;
+        /// As Unity: a new sprite renderer draws with the shared default sprite material.
+        public SpriteRenderer() { sharedMaterial = s_default ? s_default : (s_default = new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" }); }
         public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
         public Color color { get { return m_color; } set { m_color = value; } }
     }

@@ -32,12 +32,12 @@ namespace Game.Tests
                         Manager.Init();
                     GameObject game = GameObject.Find("Game") ?? new GameObject("Game");
                     game.AddComponent<LuaManager>();
-                    Manager.GameLua.DoString(@"
-function Woken() return woken end
-function Echo(v) return v end
-function CheckCoroutine(slot) woken = slot end");
                     PlayerLoop.RunFrame();
                 }
+                // Defined whatever state another test left: a started game keeps its main state.
+                Manager.GameLua.DoString(@"
+function Woken() return woken end
+function Echo(v) return v end");
                 return Manager.GameLua;
             }
         }
@@ -125,11 +125,12 @@ end");
         {
             Lua().DoString("woken = nil");
 
-            int slot = LuaWaitSeconds.AddWaitSeconds(0.05f);
+            int slot = LuaWaitSeconds.AddWaitSeconds(0.5f);
+            Lua().DoString("waiting[" + slot + "] = coroutine.create(function() woken = " + slot + " end)");
             for (int i = 0; i < 5; i++)
                 PlayerLoop.RunFrame();
             object early = Run("Woken")?[0];
-            Thread.Sleep(120);
+            Thread.Sleep(600);
             for (int i = 0; i < 5; i++)
                 PlayerLoop.RunFrame();
 
