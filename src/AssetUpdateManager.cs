@@ -1398,10 +1398,7 @@ public class AssetUpdateManager
             if (ah.m_pkg_name == asset_info.m_pkg_name &&
                 ah.m_asset_name == asset_info.m_asset_name)
             {
-                // Compares against the incoming object's own m_priority, not the queued entry's.
-                // The queued entry is only replaced when the requested priority is higher than
-                // asset_info.m_priority.
-                if (asset_info.m_priority >= priority)
+                if (ah.m_priority >= priority)
                 {
                     need_add = false;
                 }

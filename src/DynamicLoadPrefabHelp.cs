@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class DynamicLoadPrefabHelp : MonoBehaviour {
 
-    static string m_pkg_name = "asset_bundle";
+    static string m_pkg_name = "ui";
     static Dictionary<string, Callback> down_load_prefab_dic = new Dictionary<string, Callback>();
     static Hashtable m_param = new Hashtable();
     public static void DownLoadPrefabPath(string prefab_path, Callback func_callback = null) {

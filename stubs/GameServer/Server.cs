@@ -15,7 +15,12 @@
 //       defaults to 2006 (KEEP_ALIVE) for a 2001 (CONNECT, the heartbeat) request, else 2004 (NET_UPDATE).
 //   push/<name>.json           a push in the same form, with service_type 2008 (DB_UPDATED), 2014 (KICK_OUT) or
 //                              2015 (SERVER_REBOOT): Push(Load("push", name)), or "push <name>" on standard input.
-//   files/<path>               plain files, served for any GET without "request=" (asset update downloads).
+//   files/<path>               plain files, served for any GET without "request=" (asset update downloads): the CDN
+//                              that the "svr_meta" table names (SvrMetaManager): {"pkg":{"<pkg>":{"md5","size","op_md5"}},
+//                              "url","url_bak","version","base_version","reload_flag"}; a package is
+//                              files/<url path>/<pkg>/<pkg>.<base_version>.zip holding <pkg>/op_<pkg>.json ({"url","url_bak",
+//                              "file_list":{"<name>---<params>":{"md5","size","ts"}}}) and <pkg>/<name>---<params> files;
+//                              a single file is files/<url path>/<pkg>/<name>---<params>.<ts> (url_bak after 4 tries).
 // Hook: Handlers[command] = req => reply overrides a command (a handler in its own file); null = no answer.
 //   Iap.cs: gem_recharge, operate_gem_recharge.
 // Records: Requests (every HTTP and socket request), Datagrams (every UDP datagram, as text).
