@@ -40,6 +40,7 @@ public class Manager : MonoBehaviour {
 		// This runs after PluginManager.Init and hands every recorded plugin name and type to it.
 		PluginRegister();
 		UrlReplaceModel.Init ();
+		UDPSender.Init();
 
 		BuglyReportManager.Init ();
 

@@ -9,14 +9,13 @@ public class LYDynDoc : MonoBehaviour
 
     UILabel m_label;
     /// <summary>
-    /// Replaces "STRING0", "STRING1"... in m_doc with strs in order. With ten or more strings,
-    /// "STRING1" also matches inside "STRING10", so that placeholder is overwritten by strs[1]
-    /// first.
+    /// Replaces "STRING0", "STRING1"... in m_doc with strs, the highest number first so that
+    /// "STRING1" does not match inside "STRING10".
     /// </summary>
     public void SetLocalText(string[] strs)
     {
         string _doc = m_doc;
-        for (int i = 0, imax = strs.Length; i < imax; i++)
+        for (int i = strs.Length - 1; i >= 0; i--)
         {
             _doc = _doc.Replace("STRING" + i, strs[i]);
         }

@@ -116,10 +116,9 @@ public class MyOffsetProgress : MonoBehaviour
                 var pre_val = i > 0 ? m_values[i - 1] : 0;
                 rate = (i + ((cur_value - pre_val) * 1.0f / (m_values[i] - pre_val)) * 1.0f) / m_values.Count;
 
-                // The border share is subtracted in full for i = 0. For later segments, integer
-                // division makes (i)/(count-1) zero, except at the last index where it is 1; with
-                // one value the division by zero throws.
-                rate -= m_border_offset * (1 - (i) / (m_values.Count - 1));
+                // The border share is subtracted in full for i = 0 and shrinks linearly to none
+                // at the last index.
+                rate -= m_border_offset * (1 - (i) * 1f / (m_values.Count - 1));
                 break;
             }
         }

@@ -36,7 +36,7 @@ public class ProgressAnimation : MonoBehaviour
 	
 	void Update () 
     {
-   
+        if (!m_grow_done) ProgressGrowUp();
     }
 
     public void SetSpeed(int speed)

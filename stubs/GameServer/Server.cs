@@ -23,6 +23,7 @@
 //                              a single file is files/<url path>/<pkg>/<name>---<params>.<ts> (url_bak after 4 tries).
 // Hook: Handlers[command] = req => reply overrides a command (a handler in its own file); null = no answer.
 //   Iap.cs: gem_recharge, operate_gem_recharge.
+//   Account.cs: login, forget_passwd (the account server).
 // Records: Requests (every HTTP and socket request), Datagrams (every UDP datagram, as text).
 using System;
 using System.Collections.Generic;
@@ -75,6 +76,7 @@ namespace GameServer
         {
             DataDir = data_dir;
             Iap.Add(this);
+            Account.Add(this);
             foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(config)).RootElement.EnumerateObject())
             {
                 string v = p.Value.GetString();
