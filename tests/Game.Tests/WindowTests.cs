@@ -82,7 +82,9 @@ namespace Game.Tests
 				Assert.True(WindowManager.GetAtive("Maintain"));
 
 				// Once the server no longer says 2, the next check reloads the game.
-				File.WriteAllText(reply, "{\"tables\":{\"op_new_maintain\":" + Table(0, "") + "}}");
+				// Written aside and moved in, so the server never reads a half-written file.
+				File.WriteAllText(reply + ".tmp", "{\"tables\":{\"op_new_maintain\":" + Table(0, "") + "}}");
+				File.Move(reply + ".tmp", reply, true);
 				GameObject helper = Manager.GetManagerObj();
 				Until(() => !helper);
 				Time.timeScale = 1;
