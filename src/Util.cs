@@ -8,7 +8,6 @@ using System.Globalization;
 /// </summary>
 public static class Util
 {
-    static string s_advertise_id = null;
 
     // device //
 
@@ -43,24 +42,9 @@ public static class Util
         return Application.platform.ToString();
     }
 
-    /// <summary>
-    /// Asked once; without a Java VM (AndroidJavaException) the id stays empty.
-    /// </summary>
     public static string GetAdvertiseId()
     {
-        if (s_advertise_id == null)
-        {
-            try
-            {
-                s_advertise_id = ExportFunction.AdvertiseId();
-            }
-            catch (AndroidJavaException e)
-            {
-                Debuger.LogWarning("[Util]advertise id: " + e.Message);
-                s_advertise_id = string.Empty;
-            }
-        }
-        return s_advertise_id;
+        return ExportFunction.AdvertiseId();
     }
 
     public static float GetiOSVersion()
