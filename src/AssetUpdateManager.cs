@@ -368,7 +368,7 @@ public class AssetUpdateManager
 
     public static void UpdatePkgVersion()
     {
-        ConfigUtil.ModifyField(ConfigType.MetaVersion, new JSONObject(m_pkg_version));
+        ConfigUtil.ModifyField(ConfigType.MetaVersion, JSONObject.StringJson(m_pkg_version));
         SvrMetaManager.MetaVersion = m_pkg_version;
     }
 

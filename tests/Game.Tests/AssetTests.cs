@@ -118,8 +118,10 @@ namespace Game.Tests
 			Assert.Contains(Md5(shop), records);
 			GameObject asset = (GameObject)ResourceManager.Load("prefab/ui/shop");
 			Assert.Equal("shop", asset.name);
+			AssetUpdateManager.UpdatePkgVersion();
 
-			// Second start on the same data: the records say the package is current, nothing is downloaded.
+			// Second start on the same data: the records say the package is current, nothing is downloaded,
+			// and the requests carry the saved meta version.
 			PlayerLoop.Reset();
 			Application.persistentDataPath = m_persist;
 			Start(meta);
@@ -128,6 +130,7 @@ namespace Game.Tests
 			Assert.Equal(1, Downloads("/cdn/ui/ui.1.zip"));
 			Assert.True(AssetUpdateManager.IsAssetDownloaded("ui", "prefab%ui%shop.assetbundle"));
 			Assert.Equal("shop", ResourceManager.Load("prefab/ui/shop").name);
+			Assert.Equal("2", m_server.Requests.Last(r => r.Command == "login_get").Params["meta_ver"]);
 		}
 
 		[Fact]
