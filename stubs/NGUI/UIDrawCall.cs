@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIDrawCall: the registry of draw calls. Nothing is rendered here, so both lists stay empty.
+// Stand-in for NGUI's UIDrawCall: the registry of draw calls. Nothing is rendered here, so no panel fills the lists.
 using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's colliders, Physics (no simulation: a raycast hits nothing) and Input (no device: idle).
+// Stand-in for UnityEngine's colliders, Physics (no simulation: a raycast hits nothing) and Input (no device: idle; the host sets the
+// tilt through Input.acceleration, as Screen's size).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -46,7 +47,7 @@ namespace UnityEngine
     {
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
-        public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
+        public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
     }
 
 }

@@ -1,6 +1,6 @@
 // Stand-in only (not a Unity API): the player loop that Unity's engine runs, driven by the host program (player/)
 // and by tests. RunFrame(): advance Time, Start new components, Update, due Invokes, coroutines, LateUpdate,
-// end-of-frame waits, pending Destroys. Run(maxFrames) paces frames at Application.targetFrameRate until
+// OnGUI (one pass; GUI keeps what it draws until the next), end-of-frame waits, pending Destroys. Run(maxFrames) paces frames at Application.targetFrameRate until
 // Application.Quit (or maxFrames; -1 = forever). SendApplicationPause(bool), Quit(), Reset() (tests).
 // Components and objects are main-thread only. Also holds UnityEngine.Time.
 using System;
@@ -39,6 +39,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in all) RunInvokes(mb);
             foreach (MonoBehaviour mb in all) RunCoroutines(mb, false);
             foreach (MonoBehaviour mb in all) if (mb.m_started && Live(mb)) Messages.Call(mb, "LateUpdate");
+            GUI.BeginFrame();
+            foreach (MonoBehaviour mb in all) if (mb.m_started && Live(mb)) Messages.Call(mb, "OnGUI");
             foreach (MonoBehaviour mb in s_behaviours.ToArray()) RunCoroutines(mb, true);
             foreach (var pending in s_pending_destroy.ToArray())
             {

@@ -149,6 +149,52 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugInfoShowsInactiveDrawCallsOutsideRelease()
+		{
+			TestEnv.Reset();
+			TestEnv.StartGame();
+			Assert.False(Const.IS_RELEASE);
+			// NGUI's panels fill the draw call lists as they render; nothing renders here, so the test does.
+			Func<string, UIDrawCall> call = name => new GameObject(name).AddComponent<UIDrawCall>();
+			UIDrawCall.activeList.Add(call("shown"));
+			foreach (string name in new[] { "shown", "hidden", "hidden", "idle" }) UIDrawCall.inactiveList.Add(call(name));
+			try
+			{
+				GameObject debug = new GameObject("debug");
+				debug.AddComponent<DebugInfo>();
+				TestEnv.Frames(2);
+				// A name also active is skipped, a repeated one is shown once, rows follow the list index.
+				Assert.Equal(new[] { "hidden", "idle" }, GUI.Drawn.Select(d => d.text).ToArray());
+				int top = Screen.height * 3 / 20 + 45;
+				Assert.Equal(new[] { top + 45f, top + 135f }, GUI.Drawn.Select(d => d.rect.y).ToArray());
+
+				UnityEngine.Object.DestroyImmediate(debug);
+				Const.IS_RELEASE = true;
+				Assert.True(new GameObject("release").AddComponent<DebugInfo>() == null);
+				TestEnv.Frames(1);
+				Assert.Empty(GUI.Drawn);
+			}
+			finally
+			{
+				Const.IS_RELEASE = false;
+				UIDrawCall.activeList.Clear();
+				UIDrawCall.inactiveList.Clear();
+			}
+		}
+
+		[Fact]
+		public void LuaTestMenuParsesItemBinData()
+		{
+			TestEnv.Reset();
+			TestEnv.StartGame();
+			new GameObject("menu").AddComponent<LuaTest>();
+			Facebook.Unity.Example.MenuBase.Press("Init Bin Data");
+			TestEnv.Frames(1);
+			Facebook.Unity.Example.MenuBase.Press("Bin Data");
+			Assert.Contains("+++++++{\"id\":1}", Logs(() => TestEnv.Frames(1)));
+		}
+
+		[Fact]
 		public void TestLuaClientRunsMainLua()
 		{
 			TestEnv.Reset();
