@@ -8,11 +8,10 @@ namespace Facebook.Unity.Example
 {
     public abstract class MenuBase : MonoBehaviour
     {
-        static readonly HashSet<string> s_pending = new HashSet<string>();
         static readonly HashSet<string> s_pressed = new HashSet<string>();
 
         /// Stand-in only: a click on the button with this label.
-        public static void Press(string label) { s_pending.Add(label); }
+        public static void Press(string label) { s_pressed.Add(label); }
 
         protected virtual bool ShowBackButton() { return true; }
 
@@ -22,8 +21,6 @@ namespace Facebook.Unity.Example
 
         protected void OnGUI()
         {
-            s_pressed.UnionWith(s_pending);
-            s_pending.Clear();
             GetGui();
             s_pressed.Clear();
         }

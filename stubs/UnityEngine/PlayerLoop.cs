@@ -1,7 +1,8 @@
 // Stand-in only (not a Unity API): the player loop that Unity's engine runs, driven by the host program (player/)
 // and by tests. RunFrame(): advance Time, Start new components, Update, due Invokes, coroutines, LateUpdate,
-// OnGUI (one pass; GUI keeps what it draws until the next), end-of-frame waits, pending Destroys. Run(maxFrames) paces frames at Application.targetFrameRate until
-// Application.Quit (or maxFrames; -1 = forever). SendApplicationPause(bool), Quit(), Reset() (tests).
+// OnGUI (one pass; GUI keeps what it draws until the next), end-of-frame waits, pending Destroys.
+// Run(maxFrames) paces frames at Application.targetFrameRate until Application.Quit (or maxFrames; -1 = forever).
+// SendApplicationPause(bool), Quit(), Reset() (tests).
 // Components and objects are main-thread only. Also holds UnityEngine.Time.
 using System;
 using System.Collections.Generic;
