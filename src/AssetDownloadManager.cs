@@ -17,10 +17,18 @@ public class AssetDownloadManager
 
     /// <summary>
     /// Keeps the list sorted by descending priority; an equal priority goes after existing entries,
-    /// so ties download first-in first-out.
+    /// so ties download first-in first-out. An asset already downloading is not added again, and
+    /// one still waiting moves to its new place.
     /// </summary>
     public static void AddWaitList(AssetInfo asset_info)
     {
+        if (m_downloading_list.Exists(x => x.m_asset_info.m_pkg_name == asset_info.m_pkg_name &&
+                                           x.m_asset_info.m_asset_name == asset_info.m_asset_name))
+        {
+            return;
+        }
+        m_wait_download_list.RemoveAll(x => x.m_pkg_name == asset_info.m_pkg_name &&
+                                            x.m_asset_name == asset_info.m_asset_name);
         int index = 0;
         for (int i = 0; i < m_wait_download_list.Count; i++)
         {

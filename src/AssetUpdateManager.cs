@@ -94,6 +94,7 @@ public class AssetUpdateManager
 
         m_local_pkg_data = new JSONObject();
         m_local_file_data = new JSONObject();
+        m_local_server_file_data = new JSONObject();
         m_raw_file_data = new JSONObject();
 
         //reset local asset's save path
@@ -1029,7 +1030,7 @@ public class AssetUpdateManager
             ReadLocalAssetsInfo(ref m_local_file_data, GetAssetFileName());
             ValidityCheckAndSetRight(ref m_local_file_data);
         }
-        if (m_local_server_file_data == null)
+        if (m_local_server_file_data == null || m_local_server_file_data["pkg"] == null)
         {
             return res;
         }
@@ -1389,8 +1390,8 @@ public class AssetUpdateManager
         }
 
         // Dedupes by package and asset name. An entry already queued at the same or higher
-        // priority wins. A lower one is removed and re-added with the new priority. Only a newly
-        // added entry adds its size to the total.
+        // priority wins. A lower one is removed and re-added with the new priority, its size
+        // counted once in the total.
         bool need_add = true;
         for (int i = 0; i < m_wait_download_list.Count; i++)
         {
@@ -1405,6 +1406,7 @@ public class AssetUpdateManager
                 else
                 {
                     m_wait_download_list.RemoveAt(i);
+                    m_needful_assets_total_size -= ah.m_size;
                 }
                 break;
             }

@@ -66,6 +66,10 @@ public class ResourceManager : Manager {
                         obj = ab.LoadAsset(ab.name.Substring(ab.name.LastIndexOf("%") + 1));
                         s_loaded_object.Add(path, obj);
                     } catch (Exception) {
+                        // The failed bundle leaves the cache, so the load after the new download starts afresh.
+                        if (s_asset_hash[path] != null)
+                            ((AssetBundle)s_asset_hash[path]).Unload(true);
+                        s_asset_hash.Remove(path);
                         AssetUpdateManager.AssetReDownload(m_pkg_name, down_load_path + ".assetbundle");
                         obj = null;
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -149,6 +150,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FileAskedForWhileQueuedIsDownloadedOnceAndCountedOnce()
+		{
+			byte[] a = Bytes("note a"), b = Bytes("note b");
+			Start(Package("base", new[] { ("config%a.txt---.force", a), ("config%b.txt---.force", b) }, "config%a.txt---.force", "config%b.txt---.force"));
+			Serve("cdn/base/config%a.txt---.force.7", a);
+			Serve("cdn/base/config%b.txt---.force.7", b);
+			int loaded = 0, total = 0;
+			AssetUpdateManager.GetUpdateProgress(ref loaded, ref total);
+
+			AssetUpdateManager.CheckBaseFile(new Dictionary<string, List<string>>());
+			TestEnv.Frames(1);
+			// a is downloading and b still waits when a screen asks for both at the higher priority.
+			Assert.False(AssetUpdateManager.IsAssetDownloaded("base", "config%a.txt", true));
+			Assert.False(AssetUpdateManager.IsAssetDownloaded("base", "config%b.txt", true));
+			FramesUntil(AssetUpdateManager.IsFinishedBaseUpdate);
+			TestEnv.Frames(10);
+			Assert.Equal(1, Downloads("/cdn/base/config%a.txt---.force.7"));
+			Assert.Equal(1, Downloads("/cdn/base/config%b.txt---.force.7"));
+			int loaded_after = 0, total_after = 0;
+			AssetUpdateManager.GetUpdateProgress(ref loaded_after, ref total_after);
+			Assert.Equal(total + a.Length + b.Length, total_after);
+		}
+
+		[Fact]
+		public void StartWithPackageRecordButNoServerFileListFindsNoPackages()
+		{
+			// A new process: nothing in memory, the package record kept, the server file list gone.
+			typeof(AssetUpdateManager).GetField("m_local_server_file_data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Directory.CreateDirectory(Saved("", ""));
+			File.WriteAllText(Saved("", "asset_info_pkg.json"), "{\"pkg\":{}}");
+			TestEnv.StartGame();
+			Assert.NotNull(Manager.GetManagerObj().GetComponent<AssetUpdateHelper>());
+			Assert.Empty(AssetUpdateManager.GetAllPackageName());
+		}
+
+		[Fact]
 		public void ShippedFileWithSameMd5IsCopiedOtherIsDownloaded()
 		{
 			// The game runs in a copy of the tree whose StreamingAssets ship two files and their records.
@@ -196,6 +233,20 @@ namespace Game.Tests
 			Assert.Equal("dyn_1000-2", a.GetComponent<UITexture>().mainTexture.name);
 			Assert.True(IconCtrl.LoadIcon(b, "1000-1"));
 			Assert.Equal("1000-1", b.GetComponent<UITexture>().mainTexture.name);
+		}
+
+		[Fact]
+		public void DamagedBundleIsDownloadedAgainThenLoads()
+		{
+			byte[] shop = Bundle("prefab%ui%shop", "shop.prefab", "{\"name\":\"shop\"}");
+			Start(Package("ui", new[] { ("prefab%ui%shop.assetbundle---", shop) }));
+			Serve("cdn/ui/prefab%ui%shop.assetbundle---.7", shop);
+			File.WriteAllBytes(Saved("ui", "prefab%ui%shop.assetbundle"), Bytes("damaged"));
+			Assert.Null(ResourceManager.Load("prefab/ui/shop"));
+
+			FramesUntil(AssetUpdateManager.IsFinishedBaseUpdate);
+			Assert.Equal(shop, File.ReadAllBytes(Saved("ui", "prefab%ui%shop.assetbundle")));
+			Assert.Equal("shop", ResourceManager.Load("prefab/ui/shop")?.name);
 		}
 
 		[Fact]
