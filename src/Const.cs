@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Game constants plus build flags; SetContent overwrites several static flags and APP_ID from
@@ -252,9 +253,9 @@ public class Const
         SetBoolValue(json["common"], ref WITH_KOCHAVA, "WITH_KOCHAVA");
         SetBoolValue(json["common"], ref WITH_GOOGLECONVERSION, "WITH_GOOGLECONVERSION");
 
-        // Throws if "common" lacks CLIENT_VERSION or it is not a number; float.Parse follows the
-        // current culture.
-        CLIENT_VERSION = float.Parse(json["common"]["CLIENT_VERSION"].str);
+        // Throws if "common" lacks CLIENT_VERSION or it is not a number; the dotted text is read the
+        // same whatever the device's culture.
+        CLIENT_VERSION = float.Parse(json["common"]["CLIENT_VERSION"].str, CultureInfo.InvariantCulture);
         META_VERSION = json["common"]["META_VERSION"].str;
 
         // APP_ID depends on both IS_ELITE and IS_RELEASE, so it must be set after both flags are

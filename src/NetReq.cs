@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 using client_netio_protocol;
 using Debugger;
 
@@ -206,7 +207,7 @@ public class NetReq
     private void AddDeviceParam(StringBuilder builder)
     {
         builder.Append("&vs=");
-        builder.Append(Const.CLIENT_VERSION.ToString("0.0"));
+        builder.Append(Const.CLIENT_VERSION.ToString("0.0", CultureInfo.InvariantCulture));
         builder.Append("&sy=");
         builder.Append(Util.GetOS());
         builder.Append("&dt=");
@@ -271,7 +272,7 @@ public class NetReq
         builder.Append("&time=");
         builder.Append(TimerManager.GameTime());
         builder.Append("&bs=");
-        builder.Append(Const.CLIENT_VERSION.ToString("0.0"));
+        builder.Append(Const.CLIENT_VERSION.ToString("0.0", CultureInfo.InvariantCulture));
         builder.Append("&lang=");
         builder.Append(ConfigUtil.GetIntField(ConfigType.LanguageId));
         builder.Append("&sbox=");//0 formal, 1 sand box

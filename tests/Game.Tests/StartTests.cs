@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,17 @@ namespace Game.Tests
 			Assert.NotNull(helper.GetComponent<AssetUpdateHelper>());
 			Assert.NotNull(helper.GetComponent<MusicManager>());
 			Assert.NotNull(GameObject.Find("UI_root"));
+
+			// A device whose culture writes decimals with a comma reads and sends the same version.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				Const.SetContent();
+				Assert.Equal(1.0f, Const.CLIENT_VERSION);
+				Assert.Contains("&vs=1.0&", new NetReq(Const.s_server_url, "login_get").ToUrl());
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]
