@@ -183,7 +183,7 @@ public class CFileUtil
 
 	public static void WriteByteFile(List<string> str_list, string path, string file_name)
 	{
-        string byte_arr = null;
+        string byte_arr = string.Empty;
         for (int i = 0; i < str_list.Count; i++)
         {
             byte_arr += str_list[i] + "\n";
@@ -399,8 +399,11 @@ public class CFileUtil
             MemoryStream ms = new MemoryStream(in_bytes);
             ZipInputStream zip_file = new ZipInputStream(ms);
             ZipEntry entry = zip_file.GetNextEntry();
-            out_bytes = new byte[zip_file.Length];
-            zip_file.Read(out_bytes, 0, out_bytes.Length);
+            // Read to the entry's end: a zip written as a stream gives the entry's size only after
+            // its data, and one Read need not fill the buffer.
+            MemoryStream out_ms = new MemoryStream();
+            zip_file.CopyTo(out_ms);
+            out_bytes = out_ms.ToArray();
 
             zip_file.Close();
             zip_file.Dispose();
@@ -527,6 +530,11 @@ public class CFileUtil
             string str = "SAVE_FILE_FAIL:[" + e.Message + "]" + ", path:" + path;
             Debug.LogError(str);
 			result = false;
+		}
+		finally {
+			if (f != null) {
+				f.Close();
+			}
 		}
 		if (!result) {
 			if (File.Exists(path))

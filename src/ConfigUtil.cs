@@ -75,11 +75,11 @@ public class ConfigUtil
                 }
             case ConfigType.URL_TYPE:
                 {
-                    return new JSONObject("0");
+                    return JSONObject.StringJson("0");
                 }
             case ConfigType.VERSION:
                 {
-                    return new JSONObject("1.0");
+                    return JSONObject.StringJson("1.0");
                 }
             case ConfigType.Account:
                 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using Xunit;
 
@@ -8,6 +9,8 @@ namespace Game.Tests
 	// The game's file helpers: zip archives through SharpZipLib and the DES-encrypted text files.
 	public class FileTests
 	{
+		class StreamOnly : MemoryStream { public override bool CanSeek { get { return false; } } }
+
 		[Fact]
 		public void ZipOfSeveralEntriesAndOneEntryComeBack()
 		{
@@ -25,6 +28,13 @@ namespace Game.Tests
 			byte[] one = null;
 			Assert.True(CFileUtil.UnCompressBytes(CFileUtil.CompressBytes(files["a.json"]), ref one));
 			Assert.Equal(files["a.json"], one);
+			// A zip written as a stream gives the entry's size only after its data.
+			MemoryStream streamed = new StreamOnly();
+			using (ZipArchive zip = new ZipArchive(streamed, ZipArchiveMode.Create, true))
+			using (Stream s = zip.CreateEntry("main.bytes").Open())
+				s.Write(files["dir/b.bytes"], 0, 3000);
+			Assert.True(CFileUtil.UnCompressBytes(streamed.ToArray(), ref one));
+			Assert.Equal(files["dir/b.bytes"], one);
 			Assert.Equal(0, LYFileUtil.CompressBytes(files["a.json"]));
 			Assert.Equal(0, LYFileUtil.UnCompressBytes(LYFileUtil.bytes));
 			Assert.Equal(files["a.json"], LYFileUtil.bytes);
