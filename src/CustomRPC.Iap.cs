@@ -36,7 +36,7 @@ public class IapUtil : MonoBehaviour
     private static bool hasRegistEvent = false;
     /// <summary>
     /// Guards GoogleIAB.init against a second call; it is reset after every inventory result,
-    /// success or failure.
+    /// success or failure, and when billing is reported as not supported.
     /// </summary>
     private static bool m_can_init_iab = true;
 	// Helper methods
@@ -206,7 +206,7 @@ public class IapUtil : MonoBehaviour
 
     /// <summary>
     /// Event handlers are hooked up only once until Clear runs; init may be called again whenever
-    /// the previous query has finished.
+    /// the previous query has finished or billing was reported as not supported.
     /// </summary>
     public static void Init()
     {
@@ -304,6 +304,7 @@ public class IapUtil : MonoBehaviour
 	{
 		GoogleIAB.setBillingSupported(false);
         Debug.Log( "billingNotSupportedEvent: " + error );
+        m_can_init_iab = true;
 	}
 
 	private static void productListReceivedEvent( List<GooglePurchase> purchases, List<GoogleSkuInfo> skus )

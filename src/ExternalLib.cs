@@ -82,7 +82,7 @@ public class ExternalLib
         if (Const.WITH_ENCRYPT)
         {
             ret = encrypt_url(in_url, s_out_url, 4 * Const.GET_PARAM_LENGTH, s_out_url_temp, 4 * Const.GET_PARAM_LENGTH);
-            out_url = Marshal.PtrToStringAuto(s_out_url);
+            out_url = Marshal.PtrToStringAnsi(s_out_url);
         }
         else
         {

@@ -644,8 +644,8 @@ public class IapPurchase
         json.SetField("error_code", new JSONObject(ilb.m_error_code));
         json.SetField("step", new JSONObject(ilb.m_step));
         json.SetField("retry", new JSONObject(ilb.m_is_retry));
-        json.SetField("package_name", new JSONObject(ilb.m_package_name));
-        json.SetField("purchase_token", new JSONObject(ilb.m_purchase_token));
+        json.SetField("package_name", JSONObject.StringJson(ilb.m_package_name));
+        json.SetField("purchase_token", JSONObject.StringJson(ilb.m_purchase_token));
         json.SetField("sand_box", new JSONObject(ilb.m_sand_box));
 
         return json;

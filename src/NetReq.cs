@@ -181,7 +181,7 @@ public class NetReq
                 BuglyAgent.PrintLog(LogSeverity.LogError, "command:" + m_command + "  key:" + item.Key);
             }
             // Only values are escaped. Keys are appended as they are.
-            m_encry_builder.Append(WWW.EscapeURL(item.Value.ToString()));
+            m_encry_builder.Append(WWW.EscapeURL(System.Convert.ToString(item.Value)));
         }
 
         if (Const.WITH_ENCRYPT)

@@ -131,6 +131,7 @@ private static void SendCallback(System.IAsyncResult ar)
     catch (Exception ex)
     {
         Debuger.Log("[Socket]udp send call back, " + ex.Message);
+        m_is_sending = false;
     }
 }
 

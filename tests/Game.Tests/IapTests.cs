@@ -83,6 +83,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StoreInitRunsAgainAfterBillingWasNotSupported()
+		{
+			Start(false);
+			FramesUntil(IapPurchase.GetInitOver);
+			IapUtil.m_product_list = null;	// no products yet, as before the first query
+			Action supported = GoogleIABManager.billingSupportedEvent;
+			GoogleIABManager.billingSupportedEvent = () => GoogleIABManager.billingNotSupportedEvent("account not ready");
+			try { IapUtil.Init(); }
+			finally { GoogleIABManager.billingSupportedEvent = supported; }
+			Assert.False(GoogleIAB.isBillingSupported());
+
+			IapUtil.Init();
+			Assert.True(GoogleIAB.isBillingSupported());
+			Assert.True(IapPurchase.CanPurchase());
+		}
+
+		[Fact]
 		public void UnpaidOrCanceledPurchaseSendsNothing()
 		{
 			Start();
@@ -141,6 +158,24 @@ namespace Game.Tests
 			Assert.Equal(token, m_server.Requests.Last(r => r.Command == "operate_gem_recharge").Params["purchase_token"]);
 			Assert.Equal(7500, gem.m_gem_num);
 			Assert.Equal(string.Empty, IapUtil.GetIapBoughtBrief(1));
+		}
+
+		[Fact]
+		public void StoredRecordRetriesWithItsToken()
+		{
+			Start();
+			IapPurchase.IapLocalBrief rcd = new IapPurchase.IapLocalBrief();
+			rcd.m_transaction_id = rcd.m_receipt = rcd.m_purchase_token = "123456789012345678901234";
+			rcd.m_package_name = "com.game.app";
+			rcd.m_product_id = "10gems6";
+			rcd.m_gem_num = 100;
+			rcd.m_step = (int)IapPurchase.IAP_PURCHASE_STEP.SEND_SERVER_BEGIN;
+			IapPurchase.RecordLocalData(rcd);
+			IapPurchase.AsyncDelayPurchase(new IapGem(0));
+			FramesUntil(() => Sent("operate_gem_recharge") == 1 && !IapPurchase.m_is_delay_purchasing);
+
+			GameServer.Request sent = m_server.Requests.Single(r => r.Command == "operate_gem_recharge");
+			Assert.Equal("123456789012345678901234", sent.Params["purchase_token"]);
 		}
 
 		[Fact]

@@ -61,6 +61,7 @@ namespace Game.Tests
 			var server = Start("server/get_user", "{\"tables\":{\"user_info\":{\"gem\":5},\"note\":\"hi\"}}");
 			NetReq req = new NetReq(Const.s_server_url, "get_user");
 			req.AddParam("name", "a b&c");
+			req.AddParam("note", null);
 			NetHttpProtocol.AddRequest(req);
 			FramesUntil(() => req.isDone);
 
@@ -70,6 +71,7 @@ namespace Game.Tests
 			GameServer.Request got = server.Requests.Single(r => r.Command == "get_user");
 			Assert.Equal("server", got.Endpoint);
 			Assert.Equal("a b&c", got.Params["name"]);
+			Assert.Equal("", got.Params["note"]);
 		}
 
 		[Fact]

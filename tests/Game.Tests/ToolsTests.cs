@@ -98,6 +98,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UdpSendingGoesOnAfterFailedDatagram()
+		{
+			var server = StartWithServer();
+			// A datagram over the UDP size limit fails in the send callback.
+			UDPSender.sendMessage(new string('x', 70000));
+			UDPSender.sendMessage("udp after");
+			FramesUntil(() => server.Datagrams.Any(d => d.StartsWith("udp after")));
+		}
+
+		[Fact]
 		public void AndroidCallsFallBackWithoutGooglePlayServices()
 		{
 			TestEnv.Reset();
