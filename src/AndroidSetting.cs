@@ -33,6 +33,7 @@ public class AndroidSetting{
 				}else{
 					idfa = SystemInfo.deviceUniqueIdentifier;
 				}
+				jcProxy.Dispose();
 			}else{
 				Debug.LogError("Android GooglePlayServiceProxy NULL!");
 				return string.Empty;
@@ -72,7 +73,9 @@ public class AndroidSetting{
 		if(jcProxy == null)
 			return false;
 		
-		return jcProxy.CallStatic<bool>("IsGooglePlayServicescEnable",activityContext);
+		bool is_enabled = jcProxy.CallStatic<bool>("IsGooglePlayServicescEnable",activityContext);
+		jcProxy.Dispose();
+		return is_enabled;
 
 	}
 }

@@ -103,6 +103,7 @@ public class ExportFunction
             if (jc != null)
             {
                 jc.CallStatic("_GoogleConversionTracking", activityContext, stat_id, stat_label, stat_value, stat_is_repeatable);
+                jc.Dispose();
             }
             else
             {

@@ -124,6 +124,7 @@ public class NetHttp
                     pkg.m_ret_code = ret;
                 }
             }
+            www.Dispose();
         }
         else
         {
@@ -135,6 +136,7 @@ public class NetHttp
         // reports this cost too.
         pkg.m_time_cost = Time.realtimeSinceStartup - begin_time;
         NetReq.SetLastNetCost(pkg.m_time_cost);
+        m_last_request_cost = NetReq.GetLastNetCost();
         //分发消息
         m_receive_call_back(pkg.m_seq, pkg);
     }
@@ -429,6 +431,7 @@ public class NetHttp
                             {
                                 tables_dic.Add(brief.m_table_name, brief);
                             }
+                            key_list.Add(brief.m_table_name);
 
                             // Both kinds of block advance by the same amount. Example: ']' at 20
                             // with len 8 resumes scanning at 38.
@@ -477,7 +480,7 @@ public class NetHttp
 
     public static string GetLastNetCost()
     {
-        return (m_last_request_cost * 1000).ToString();
+        return m_last_request_cost.ToString();
     }
 
     public enum DATA_ERROR : int

@@ -13,6 +13,7 @@ public class NotificationUtil
     private static NotiHelper notiHelper = null;
     private static string m_register_id = string.Empty;
     private static bool m_has_init_cbk = false;
+    private static int m_waiting_num = 0;
 
     public static void Notification(long time, string str_notify, string alertAction = "")
     {
@@ -44,7 +45,9 @@ public class NotificationUtil
         if (null == notiHelper)
         {
             notiHelper = Manager.GetManagerObj().AddComponent<NotiHelper>();
+            m_waiting_num = 0;
         }
+        m_waiting_num++;
         notiHelper.StartCoroutine(GetAndSendNotiToken(TokenCallback));
     }
 
@@ -69,8 +72,12 @@ public class NotificationUtil
 
         TokenCallback(m_register_id);
 
-        // Removes only the component; the next call adds a new one.
-        GameObject.Destroy(notiHelper);
+        // Removes only the component, once no other call still waits on it; the next call adds a
+        // new one.
+        if (--m_waiting_num == 0)
+        {
+            GameObject.Destroy(notiHelper);
+        }
     }
 }
 

@@ -77,8 +77,8 @@ namespace Pomelo.DotNetClient {
                     if (m_socket.Connected)
                     {
                         m_socket.Shutdown(SocketShutdown.Both);
-                        m_socket.Close();
                     }
+                    m_socket.Close();
                 }
                 catch (Exception e)
                 {

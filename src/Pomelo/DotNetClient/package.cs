@@ -235,6 +235,7 @@ namespace Pomelo.DotNetClient
                             pkg.m_is_invalid_pkg = false;
                             pkg.m_response_list = null;
                             Debuger.Log("[decode package error]: deserialize failed," + ex.Message);
+                            return pkg;
                         }
                     }
                                         
