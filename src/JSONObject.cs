@@ -527,7 +527,7 @@ public class JSONObject
                 // This check is what preserves existing values; removing it turns this method into
                 // MergeTotalField.
                 if (HasField(obj.keys[i])) continue;
-                m_tiny_node[obj.keys[i]] = obj[obj.keys[i]].m_tiny_node;
+                m_tiny_node[obj.keys[i]] = obj.m_tiny_node[obj.keys[i]];
             }
 
             // Rebuild the key cache once after all inserts rather than per key.
@@ -550,7 +550,7 @@ public class JSONObject
 
             for (int i = 0; i < obj.keys_count; ++i)
             {
-                m_tiny_node[obj.keys[i]] = obj[obj.keys[i]].m_tiny_node;
+                m_tiny_node[obj.keys[i]] = obj.m_tiny_node[obj.keys[i]];
             }
 
             SetKeys();
@@ -787,7 +787,7 @@ public class JSONObject
 
     public bool IsInt()
     {
-        return m_tiny_node.IsAny();
+        return m_tiny_node.IsLong() && l >= int.MinValue && l <= int.MaxValue;
     }
 
     public virtual bool IsLong()
@@ -797,7 +797,7 @@ public class JSONObject
 
     public bool IsULong()
     {
-        return m_tiny_node.IsAny();
+        return m_tiny_node.IsLong() && l >= 0;
     }
 
     public bool IsUInt()

@@ -66,6 +66,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IntegerChecksFollowTheValue()
+        {
+            JSONObject json = new JSONObject(TEXT);
+            Assert.True(json["n"][1].IsInt());
+            Assert.False(json["n"][3].IsInt());
+            Assert.False(json["name"].IsInt());
+            Assert.True(json["n"][4].IsULong());
+            Assert.False(json["n"][1].IsULong());
+            Assert.False(json["t"].IsULong());
+        }
+
+        [Fact]
+        public void MergesCopyNullFields()
+        {
+            JSONObject from = new JSONObject("{\"a\":2,\"b\":null,\"c\":3}");
+            JSONObject json = new JSONObject("{\"a\":1}");
+            json.AddTotalField(from);
+            Assert.Equal("{\"a\":1,\"b\":null,\"c\":3}", json.ToString());
+            json = new JSONObject("{\"a\":1,\"b\":5}");
+            json.MergeTotalField(from);
+            Assert.Equal("{\"a\":2,\"b\":null,\"c\":3}", json.ToString());
+        }
+
+        [Fact]
         public void FaultsGiveNullOrKeepState()
         {
             JSONObject json = new JSONObject("{\"a\":1,\"b\":null}");
