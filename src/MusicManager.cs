@@ -351,8 +351,9 @@ public class MusicManager : Manager
         else
         {
             DynamicReduceMusicVolume(old_bgm, 0, reduce_duration, 0);
-            // Waits the full fade time; the old track is faded to 0 but never stopped here.
+            // Waits the full fade time, then stops the faded old track.
             yield return new WaitForSeconds(reduce_duration);
+            Stop(old_bgm);
 
             Play(music, false, 0.05f, true);
             DynamicAddMusicVolume(music, 0.05f, add_duration, 0);
@@ -489,14 +490,13 @@ public class MusicManager : Manager
     /// <param name="add_duration"> 音量增加时间 </param>
     public static void StartPlayProminentMusic(string music, float reduce_duration = 0.5f, float add_duration = 0.5f)
     {
-        // Counted before the switch check so every call is balanced by the decrement in
-        // PlayProminentMusic; with music off no coroutine runs, so the count is never decremented.
-        m_cur_prominent_music_num++;
-
         if (!m_music_switch)
         {
             return;
         }
+        // Counted after the switch check, so each count is balanced by the decrement in the
+        // PlayProminentMusic coroutine started below.
+        m_cur_prominent_music_num++;
         string bgm = GetCurPlayingBGM();
 
         Hashtable hash_param = new Hashtable();
@@ -532,8 +532,9 @@ public class MusicManager : Manager
 
         // 监听音乐播放
 
-        List<AudioSource> source_list = m_playing_hash[AudioModel.MapAudioClip(music)];
-        if (source_list.Count != 0)
+        // A clip that failed to load is not tracked: nothing to wait for.
+        List<AudioSource> source_list;
+        if (m_playing_hash.TryGetValue(AudioModel.MapAudioClip(music), out source_list) && source_list.Count != 0)
         {
             AudioSource cur_music = source_list[0];
             while (cur_music != null && cur_music.isPlaying)

@@ -134,6 +134,7 @@ namespace Game.Tests
 			Wait(4f, () => MusicManager.GetMusicVolume("main_scene2") >= 1f);
 			Assert.True(MusicManager.GetMusicVolume("main_scene1") <= 0f);
 			Assert.True(MusicManager.GetMusicVolume("main_scene2") >= 1f);
+			Assert.Equal("main_scene2", MusicManager.GetCurPlayingBGM());
 		}
 
 		[Fact]
@@ -149,6 +150,21 @@ namespace Game.Tests
 			Assert.True(MusicManager.IsPlaying("Click_Common"));
 			Wait(3f, () => MusicManager.GetMusicVolume("main_scene1") >= 1f);
 			Assert.False(MusicManager.IsPlaying("Click_Common"));
+			Assert.True(MusicManager.GetMusicVolume("main_scene1") >= 1f);
+		}
+
+		[Fact]
+		public void ProminentSoundWithMusicOffOrNoClipStillGivesTheBackgroundBack()
+		{
+			Start();
+			MusicManager.Play("main_scene1", false, 1f, true);
+			MusicManager.SetBackgoundSwitch(false);
+			MusicManager.StartPlayProminentMusic("a_normal_click", 0.2f, 0.2f);
+			MusicManager.SetBackgoundSwitch(true);
+			MusicManager.StartPlayProminentMusic(Enum_Music.m_war_win.ToString(), 0.2f, 0.2f);
+			MusicManager.StartPlayProminentMusic("a_normal_click", 0.2f, 0.2f);
+			Wait(1f, () => MusicManager.GetMusicVolume("main_scene1") <= 0f);
+			Wait(4f, () => MusicManager.GetMusicVolume("main_scene1") >= 1f);
 			Assert.True(MusicManager.GetMusicVolume("main_scene1") >= 1f);
 		}
 	}
