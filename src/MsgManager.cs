@@ -382,18 +382,17 @@ public class MsgManager
     {
         LuaReturn lua_ret = new LuaReturn(false, false);
 
-        // Only result[0] is read without a length check; an empty result array would throw, and a
-        // nil first value would throw on GetType.
+        // No return value gives a null result; a nil or non-bool value leaves its flag false.
         object[] result = func.Call(param);
         if (result != null)
         {
-            if (result[0].GetType() == typeof(bool))
+            if (result[0] is bool)
             {
                 lua_ret.m_is_handled = (bool)result[0];
             }
             // Extra return values: second is the cut flag, third any payload handed back to the
             // caller.
-            if (result.Length > 1 && result[1].GetType() == typeof(bool))
+            if (result.Length > 1 && result[1] is bool)
             {
                 lua_ret.m_is_cut = (bool)result[1];
             }

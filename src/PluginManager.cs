@@ -83,6 +83,10 @@ public class PluginManager : Manager
                     if ( lst[i].GetPluginType() == type )
                     {
                         lst.RemoveAt(i);
+                        if (lst.Count == 0)
+                        {
+                            s_plugin_table.Remove(plugin_name);
+                        }
                         break;
                     }
                 }
@@ -105,8 +109,7 @@ public class PluginManager : Manager
         if (s_plugin_table.ContainsKey(plugin_name))
         {
             List<Plugin> lst = (List<Plugin>)s_plugin_table[plugin_name];
-            // Returns the highest-typed plug-in; a name whose list was emptied by UnregisterPlugin
-            // makes this throw.
+            // Returns the highest-typed plug-in; UnregisterPlugin drops a name whose list it empties.
             return lst[0];//目前每个插件名称只提供一个，所以直接取这第一个元素
         }
         return null;

@@ -116,8 +116,8 @@ public class TimerManager : Manager
     public static void CheckTimer()
     {
         // Walking backwards lets RemoveAt run without skipping entries; timers that callbacks
-        // append wait for the next tick.
-        for (int index = m_timer_objects.size - 1; index >= 0; --index)
+        // append wait for the next tick, and a list that callbacks shrink is walked from its new end.
+        for (int index = m_timer_objects.size - 1; index >= 0; index = Math.Min(index, m_timer_objects.size) - 1)
         {
             if (m_timer_objects[index].m_run_time <= GameTime())
             {

@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests
 {
 	// MsgManager's native side through Messenger: listeners added as Callback2<object...> answer
-	// BroadcastWithReturn's LuaReturn; no listener gives the default result.
+	// BroadcastWithReturn's LuaReturn; no listener gives the default result. Its Lua handlers, the
+	// plug-in registry and the timers.
 	public class MessageTests
 	{
 		[Fact]
@@ -32,6 +33,49 @@ namespace Game.Tests
 
 			MsgManager.UnInit();
 			Assert.False(MsgManager.BroadcastWithReturn("T:ask", param).m_is_cut);
+		}
+
+		[Fact]
+		public void LuaHandlerGivingNilLetsTheNextOneAnswer()
+		{
+			TestEnv.Reset();
+			MsgManager.UnInit();
+			LuaInterface.LuaState lua = new LuaInterface.LuaState();
+			try
+			{
+				lua.DoString("function Nothing() return nil, nil end function Cut() return true, true end");
+				MsgManager.AddListener("T:lua", lua.GetFunction("Nothing"));
+				MsgManager.AddListener("T:lua", lua.GetFunction("Cut"));
+				Assert.True(MsgManager.Broadcast("T:lua"));
+			}
+			finally
+			{
+				MsgManager.UnInit();
+				lua.Dispose();
+			}
+		}
+
+		[Fact]
+		public void UnregisteringTheLastPluginOfANameForgetsTheName()
+		{
+			PluginManager.Init();
+			PluginManager.RegistPlugin("T_plg", (int)Plugin.EnumPluginType.LUA);
+			PluginManager.UnregisterPlugin("T_plg", (int)Plugin.EnumPluginType.LUA);
+			Assert.Null(PluginManager.GetPlugin("T_plg"));
+		}
+
+		[Fact]
+		public void TimerCallbackRemovingQueuedTimersFiresOnlyItself()
+		{
+			TestEnv.Reset();
+			TimerManager.UnInit();
+			int fired = 0;
+			TimerManager.AddTimer(new TimerInfo(0, p => fired++, 1));
+			TimerManager.AddTimer(new TimerInfo(0, p => fired++, 2));
+			TimerManager.AddTimer(new TimerInfo(0, p => { fired++; TimerManager.RemoveTimer(1); TimerManager.RemoveTimer(2); }, 3));
+			TimerManager.CheckTimer();
+			Assert.Equal(1, fired);
+			TimerManager.UnInit();
 		}
 	}
 }
