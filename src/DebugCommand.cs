@@ -28,7 +28,7 @@ public class DebugCommand
     }
 
     /// <summary>
-    /// The config is loaded on the first call.
+    /// The config is loaded on the first call; while it cannot be read, no command counts.
     /// </summary>
     public static bool IsDebugCommand(string command)
     {
@@ -36,6 +36,6 @@ public class DebugCommand
         {
             LoadConfig();
         }
-        return m_local_table_set.Contains(command);
+        return m_local_table_set != null && m_local_table_set.Contains(command);
     }
 }

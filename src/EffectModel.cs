@@ -104,7 +104,11 @@ public class EffectModel
                 if(param.m_is_lucky_bag)
                 {
                     brief.collect_efffect_type = (int)COLLECT_EFFECT_TYPE.LUCKY_BAG;
-                    brief.screen_pos_start = param.screen_pos_start_list[i];
+                    // The single-position overload gives no list: every reward starts at screen_pos_start.
+                    if (param.screen_pos_start_list != null)
+                    {
+                        brief.screen_pos_start = param.screen_pos_start_list[i];
+                    }
                     brief.reward = param.reward_list[i];
                     brief.m_end_pos_need_move = param.m_end_pos_need_move;
                 }

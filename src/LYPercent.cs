@@ -72,7 +72,8 @@ public class LYPercent : MonoBehaviour
                 item.width = tmp_wlist[i];
             }
             UILabel tmp_ulabel = tmp_btn.FindChild("desc").GetComponent<UILabel>();
-            tmp_ulabel.text = m_chance_list[i].ToString();
+            // With no positive chance m_count may exceed the chances; the missing ones read 0.
+            tmp_ulabel.text = i < m_chance_list.Count ? m_chance_list[i].ToString() : "0";
             tmp_ulabel.width = tmp_wlist[i];
             LYTabGroup tmp_ltabgroup = tmp_btn.GetComponent<LYTabGroup>();
             if (i == m_select_index)

@@ -9,10 +9,9 @@ public class LoginModel :MonoBehaviour
 
     public static JSONObject GetLoginLoadingJson()
     {
-        // Resources.Load returns null for a missing language file, so text.text throws before the
-        // fallback below is reached.
+        // Resources.Load returns null for a missing language file; the English file is read then.
         TextAsset text = (TextAsset)Resources.Load("Config/loading_" + GetCurLanguageString());
-        JSONObject json = new JSONObject(text.text);
+        JSONObject json = text == null ? null : new JSONObject(text.text);
         if(json == null)
         {
             text = (TextAsset)Resources.Load("Config/loading_english"); 
@@ -179,9 +178,8 @@ public class LoginModel :MonoBehaviour
         {
             JSONObject data = json["data"];
             int count = data.list_count;
-            // The int overload of Random.Range excludes the maximum, so the last entry is never
-            // chosen; with one entry the index is always 0.
-            int rand = UnityEngine.Random.Range(0, count - 1);
+            // The int overload of Random.Range excludes the maximum, so any entry can be chosen.
+            int rand = UnityEngine.Random.Range(0, count);
 
             return data[rand].str;
         }

@@ -148,6 +148,14 @@ namespace Game.Tests
 			ConfigUtil.ModifyField(ConfigType.LanguageId, new JSONObject((int)LANGUAGE_TYPE.CHINESE));
 			Assert.Equal("集结军队...", LoginModel.GetRandomLoginLoadingDesc());
 			Assert.Equal("sub_document_chinese.bytes.txt", LoginModel.GetCurSubDocName());
+
+			// A language whose loading file is missing reads the English one.
+			string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(root, "Assets/Resources/Config"));
+			File.WriteAllText(Path.Combine(root, "Assets/Resources/Config/loading_english.json"), "{ \"data\": [\"Loading...\"] }");
+			Directory.SetCurrentDirectory(root);
+			try { Assert.Equal("Loading...", LoginModel.GetRandomLoginLoadingDesc()); }
+			finally { Directory.SetCurrentDirectory(TestEnv.Root); }
 		}
 	}
 }

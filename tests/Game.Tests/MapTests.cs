@@ -200,6 +200,9 @@ namespace Game.Tests
             Assert.All(list, b => Assert.Equal((int)COLLECT_EFFECT_TYPE.LUCKY_BAG, b.collect_efffect_type));
             Assert.Equal(starts, list.ConvertAll(b => b.screen_pos_start));
             Assert.True(list[1].m_end_pos_need_move);
+            // A lucky bag from one start point: every reward starts there.
+            list = EffectModel.GetCollectEffectBriefList(EffectModel.GetSimpleCollectParam(start, rewards.GetRange(0, 2), null, end, true));
+            Assert.All(list, b => Assert.Equal(start, b.screen_pos_start));
 
             // A research: from the free map's origin, as its scene camera sees it.
             TestEnv.StartGame();

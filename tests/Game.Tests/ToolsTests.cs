@@ -146,6 +146,17 @@ namespace Game.Tests
 			Assert.Equal(new[] { "account_user_node" }, DebugJson.GetDebugTableList().ToArray());
 			DebugJson.AddDebugTable("op_new_maintain");
 			Assert.True(DebugJson.LoadLocalJson("op_new_maintain"));
+
+			// A config that is not a table counts no command, and is read again on the next call.
+			typeof(DebugCommand).GetField("m_local_table_set", System.Reflection.BindingFlags.NonPublic |
+				System.Reflection.BindingFlags.Static).SetValue(null, null);
+			string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(root, "Assets/Resources/Config"));
+			File.WriteAllText(Path.Combine(root, "Assets/Resources/Config/DebugCommand.json"), "[1]");
+			Directory.SetCurrentDirectory(root);
+			try { Assert.False(DebugCommand.IsDebugCommand("login_get")); }
+			finally { Directory.SetCurrentDirectory(TestEnv.Root); }
+			Assert.True(DebugCommand.IsDebugCommand("login_get"));
 		}
 
 		[Fact]

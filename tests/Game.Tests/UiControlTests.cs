@@ -471,6 +471,12 @@ namespace Game.Tests
 				Assert.Equal(i == 1, btn.Find("selected_tab_status").gameObject.activeSelf);
 			}
 			Assert.Equal("30", Label(grid.GetChild(1), "desc"));
+
+			// No positive chance: three equal slots for one chance, the missing ones read 0.
+			percent.SetData(3, new object[] { 0 }, 0);
+			percent.UpdateView();
+			Assert.Equal(166, grid.GetChild(2).GetComponent<UISprite>().width);
+			Assert.Equal("0", Label(grid.GetChild(2), "desc"));
 		}
 
 		[Fact]
