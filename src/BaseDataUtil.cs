@@ -96,13 +96,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<int, int> list)
     {
         Dictionary<int, int> tmp_dic = new Dictionary<int, int>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(int.Parse(key), json_node.AsInt());
+                int id;
+                if (int.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsInt());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -111,13 +120,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<int, long> list)
     {
         Dictionary<int, long> tmp_dic = new Dictionary<int, long>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(int.Parse(key), json_node.AsLong());
+                int id;
+                if (int.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsLong());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -126,13 +144,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<int, string> list)
     {
         Dictionary<int, string> tmp_dic = new Dictionary<int, string>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(int.Parse(key), json_node.AsString());
+                int id;
+                if (int.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsString());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -146,9 +173,10 @@ public class BaseDataUtil
             (string key, JSONObject json_node) =>
             {
                 T data = new T();
-                if (data.TryParse(json_node))
+                int id;
+                if (int.TryParse(key, out id) && data.TryParse(json_node))
                 {
-                    tmp_dic.Add(int.Parse(key), data);
+                    tmp_dic.Add(id, data);
                 }
                 else
                 {
@@ -166,13 +194,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<long, int> list)
     {
         Dictionary<long, int> tmp_dic = new Dictionary<long, int>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(long.Parse(key), json_node.AsInt());
+                long id;
+                if (long.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsInt());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -181,13 +218,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<long, long> list)
     {
         Dictionary<long, long> tmp_dic = new Dictionary<long, long>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(long.Parse(key), json_node.AsLong());
+                long id;
+                if (long.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsLong());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -196,13 +242,22 @@ public class BaseDataUtil
     public static bool TryParse(JSONObject json, out Dictionary<long, string> list)
     {
         Dictionary<long, string> tmp_dic = new Dictionary<long, string>();
+        bool in_rst = true;
         bool rst = TryParse(json, (
             (string key, JSONObject json_node) =>
             {
-                tmp_dic.Add(long.Parse(key), json_node.AsString());
+                long id;
+                if (long.TryParse(key, out id))
+                {
+                    tmp_dic.Add(id, json_node.AsString());
+                }
+                else
+                {
+                    in_rst = false;
+                }
             }));
         list = tmp_dic;
-        return rst;
+        return rst && in_rst != false;
     }
 
     /// <summary>
@@ -216,9 +271,10 @@ public class BaseDataUtil
             (string key, JSONObject json_node) =>
             {
                 T data = new T();
-                if (data.TryParse(json_node))
+                long id;
+                if (long.TryParse(key, out id) && data.TryParse(json_node))
                 {
-                    tmp_dic.Add(long.Parse(key), data);
+                    tmp_dic.Add(id, data);
                 }
                 else
                 {

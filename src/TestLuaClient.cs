@@ -10,8 +10,14 @@ public class TestLuaClient : LuaClient
     protected override void CallMain()
     {
         LuaFunction luaFunc = luaState.GetFunction("Main",true);
-        luaFunc.Call();
-        luaFunc.Dispose();        
+        try
+        {
+            luaFunc.Call();
+        }
+        finally
+        {
+            luaFunc.Dispose();
+        }
     }
 
     protected override void StartMain()
