@@ -85,9 +85,10 @@ public class DynamicItemPool
     public UnityEngine.Transform GetItem(string name)
     {
         string key = this.RemoveParamList(name);
-        System.Collections.Generic.List<UnityEngine.Transform> list = this.item_pool[key];
+        System.Collections.Generic.List<UnityEngine.Transform> list;
+        this.item_pool.TryGetValue(key, out list);
         UnityEngine.Transform transform = null;
-        if (list.Count > 0)
+        if (list != null && list.Count > 0)
         {
             // Takes items from the end of the pool, so the item returned last is reused first.
             int index = list.Count - 1;
@@ -102,6 +103,7 @@ public class DynamicItemPool
         else
         {
             UnityEngine.Debug.LogError("have no item transform");
+            return null;
         }
         if (this.m_parent != null)
         {
@@ -139,13 +141,13 @@ public class DynamicItemPool
 
     /// <summary>
     /// Removes everything from the first '[' to the last ']', inclusive. Example: "item[a][b]x"
-    /// becomes "itemx".
+    /// becomes "itemx". A name without a '[' is kept as it is.
     /// </summary>
     private string RemoveParamList(string name)
     {
         int num = name.IndexOf('[');
         int num2 = name.LastIndexOf(']');
-        if (num2 > num)
+        if (num >= 0 && num2 > num)
         {
             name = name.Remove(num, num2 - num + 1);
         }
