@@ -424,7 +424,11 @@ public partial class DynamicObjList
         {
             for (int i = 0, length = m_idx_list.size; i < length; i++)
             {
-                create_item_list[m_idx_list[i].m_list_idx].name = m_tran_name_list[m_idx_list[i].m_idx];
+                // An item marked -1 holds no row and keeps the name it was handed out with.
+                if (m_idx_list[i].m_idx != -1)
+                {
+                    create_item_list[m_idx_list[i].m_list_idx].name = m_tran_name_list[m_idx_list[i].m_idx];
+                }
                 m_item_pool.AddItem(create_item_list[m_idx_list[i].m_list_idx], false);
             }
             create_item_list.Clear();
@@ -785,14 +789,14 @@ public partial class DynamicObjList
     }
 
     /// <summary>
-    /// When there is no '[' but a ']' exists, head is -1 and the removal starts at a negative
-    /// index.
+    /// Removes everything from the first '[' to the last ']'; a name without a '[' is kept as it
+    /// is.
     /// </summary>
     string RemoveParamList(string name)
     {
         int head = name.IndexOf('[');
         int last = name.LastIndexOf(']');
-        if (last > head)
+        if (head >= 0 && last > head)
         {
             name = name.Remove(head, last - head + 1);
         }
