@@ -450,12 +450,16 @@ public class LYGrid : MonoBehaviour
         m_item_temp_list.Clear();
         // Editor preview: goes round the pool root's children, skipping the grid's own structural
         // prefabs, and adds one empty item per usable child until columns times rows are placed.
-        // With no usable child this never ends.
+        // With no usable child nothing is added.
         int count = m_col_num*m_editor_row_num;
         int child_count = m_grid_pool_root.childCount;
         int child_real_idx = 0;
         for (int idx = 0; idx < count; )
         {
+            if (child_real_idx >= child_count && idx == 0)
+            {
+                break;
+            }
             child_real_idx = (child_real_idx < child_count ? (child_real_idx) :0);
             string child_item_name = m_grid_pool_root.GetChild(child_real_idx).name;
             if (child_item_name != "cell_line" && child_item_name != "cell_item" && child_item_name != grid_row_item_name && child_item_name != grid_row_line_name)
