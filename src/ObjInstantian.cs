@@ -121,11 +121,14 @@ public class ObjInstantian
     //清空数据
     public void Clear()
     {
-        // Destroys every slot immediately rather than hiding it; both lists are then emptied.
+        // Destroys every slot immediately rather than hiding it; both lists are then emptied. The
+        // child-based Init's template is slot 0, so it is only hidden and stays for later clones.
         for (int i = 0; i < create_item_list.Count; ++i)
         {
-            if(create_item_list[i] != null)
+            if(create_item_list[i] != null && create_item_list[i].gameObject != instantiate_obj)
                 GameObject.DestroyImmediate(create_item_list[i].gameObject);
+            else if(create_item_list[i] != null)
+                Util.SetActive(create_item_list[i], false);
         }
 
         create_item_list.Clear();
