@@ -174,8 +174,8 @@ public class LYListView : LYScrollView
         {
             m_generate_place_item_extreme_idx = m_item_list.Count - 1;
         }
-        // Equal values mean the first GetObjectsPanelBounds call reuses the cached bounds.
-        m_last_generate_place_item_extreme_idx = m_generate_place_item_extreme_idx;
+        // -1 makes the first GetObjectsPanelBounds call measure the new list, as AddExtraItems does.
+        m_last_generate_place_item_extreme_idx = -1;
 
         SetItemListByCameraPos(true);
 
@@ -586,14 +586,14 @@ public class LYListView : LYScrollView
         }
         else
         {
-            var item_rect = new Rect();
-            item_rect.size = item.m_size;
-            item_rect.center = item.m_position;
-
             if (item.m_status == ItemStatus.UnInit)
             {
                 GenerateItemsPlace(idx);
             }
+
+            var item_rect = new Rect();
+            item_rect.size = item.m_size;
+            item_rect.center = item.m_position;
 
             if (view_rect.Overlaps(item_rect))
             {
@@ -674,7 +674,6 @@ public class LYListView : LYScrollView
                 item_margin.x = 0;
             }
       
-            cur_gap_id = item.m_gap_id;
             Vector2 pop_top = Vector2.zero;
             while (space_stack.Count > 0)
             {
@@ -687,8 +686,9 @@ public class LYListView : LYScrollView
                 {
                     if (cur_item_need_gap)
                     {
-                        // The vertical margin between blocks comes from the gap ids only after a
-                        // wrap has happened; items on the first row get no vertical margin.
+                        // The vertical margin between blocks comes from the gap ids of the item
+                        // before and this one, only after a wrap has happened; items on the first
+                        // row get no vertical margin.
                         LYUI.GetBlockSpacingInfo(cur_gap_id, item.m_gap_id, ref item_margin.y);
                     }
                     else
@@ -737,6 +737,7 @@ public class LYListView : LYScrollView
             space_stack.Push(new Vector2(pop_top.x + rect_size.x + item_margin.x, pop_top.y));
 
             min_down_space = new Vector2(pop_top.x + rect_size.x + item_margin.x, new_down_y);
+            cur_gap_id = item.m_gap_id;
         }
 
     }
@@ -782,7 +783,6 @@ public class LYListView : LYScrollView
                 item_margin.x = 0;
             }
 
-            cur_gap_id = item.m_gap_id;
             Vector2 pop_top = Vector2.zero;
             while (space_stack.Count > 0)
             {
@@ -792,7 +792,9 @@ public class LYListView : LYScrollView
                 {
                     if (cur_item_need_gap)
                     {
-                        LYUI.GetBlockSpacingInfo(cur_gap_id, item.m_gap_id, ref item_margin.y);
+                        // Laid out upward, so this item is the upper block and the one placed
+                        // before it the lower.
+                        LYUI.GetBlockSpacingInfo(item.m_gap_id, cur_gap_id, ref item_margin.y);
                     }
                     else
                     {
@@ -840,6 +842,7 @@ public class LYListView : LYScrollView
             }
             space_stack.Push(new Vector2(pop_top.x - (rect_size.x + item_margin.x), pop_top.y));
             min_down_space = new Vector2(pop_top.x - (rect_size.x + item_margin.x), new_down_y);
+            cur_gap_id = item.m_gap_id;
         }
     }
 
@@ -939,8 +942,8 @@ public class LYListView : LYScrollView
 
     protected override Bounds GetObjectsPanelBounds()
     {
-        // Bounds are recalculated only when the placed range has grown; AddExtraItems sets the
-        // last index to -1 to force this.
+        // Bounds are recalculated only when the placed range has grown; UpdateView and
+        // AddExtraItems set the last index to -1 to force this.
         if (m_generate_place_item_extreme_idx != m_last_generate_place_item_extreme_idx)
         {
             m_last_generate_place_item_extreme_idx = m_generate_place_item_extreme_idx;
