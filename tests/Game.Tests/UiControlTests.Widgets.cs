@@ -108,6 +108,28 @@ namespace Game.Tests
 			Assert.Equal(Vector3.zero, a.localPosition);
 			Assert.Same(a, pool.Get("effect"));
 			Assert.Null(pool.Get("other"));
+
+			// after Clear a key's template is cloned again, under the name asked for; an unknown name gives nothing
+			Transform cells = Go("cells").transform;
+			Go("cell", cells);
+			DynamicItemPool dyn = new DynamicItemPool();
+			dyn.Init(cells);
+			dyn.Clear();
+			Transform cell = dyn.GetItem("cell[2]");
+			Assert.Equal("cell[2]", cell.name);
+			Assert.Equal(cells, cell.parent);
+			Assert.Null(dyn.GetItem("none"));
+
+			// a list made from its parent's children makes items again after Clear, from its hidden first child
+			Transform slots = Go("slots").transform;
+			Go("slot", slots);
+			ObjInstantian inst = new ObjInstantian();
+			inst.Init(slots, 0, 0, 1, true);
+			inst.Instantiate(2);
+			inst.Clear();
+			foreach (Transform t in inst.Instantiate(2)) Assert.True(t.gameObject.activeSelf && t.name == "slot" && t.parent == slots);
+			Assert.Equal(3, slots.childCount);
+			Assert.False(slots.GetChild(0).gameObject.activeSelf);
 		}
 
 		[Fact]
