@@ -424,8 +424,9 @@ public partial class DynamicObjList
         {
             for (int i = 0, length = m_idx_list.size; i < length; i++)
             {
-                // An item marked -1 holds no row and keeps the name it was handed out with.
-                if (m_idx_list[i].m_idx != -1)
+                // An item marked -1 or past the row count holds no row and keeps the name it was
+                // handed out with.
+                if (m_idx_list[i].m_idx != -1 && m_idx_list[i].m_idx < m_max_dynamic_idx)
                 {
                     create_item_list[m_idx_list[i].m_list_idx].name = m_tran_name_list[m_idx_list[i].m_idx];
                 }
