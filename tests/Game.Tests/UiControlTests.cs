@@ -630,6 +630,11 @@ namespace Game.Tests
 			Assert.Equal("3row_b,4row_a,5row_b,6row_a,7row_b", Shown());
 			Assert.True(grid.childCount <= 9, "children " + grid.childCount);
 			UICamera.Notify(row2.gameObject, "OnPress", false);
+
+			// cut to two rows in place, the items past them hold no row; a new list takes every item back and fills from the top
+			list.SetLayerMaxIdx(names.GetRange(0, 2), false);
+			list.SetLayerMaxIdx(names);
+			Assert.Equal("0row_a,1row_b,2row_a,3row_b", Shown());
 		}
 	}
 }
