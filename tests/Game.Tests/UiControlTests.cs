@@ -207,6 +207,21 @@ namespace Game.Tests
 			Near(40, grid_rc.m_size.y);
 		}
 
+		[Fact]
+		public void GridEditorPreviewWithOnlyItsOwnPrefabsPlacesNothing()
+		{
+			TestEnv.Reset();
+			LYGrid grid = Rc("grid", Rc("grid_doc", null, 600, 0).transform, 600, 0).gameObject.AddComponent<LYGrid>();
+			Transform panel = grid.m_objects_panel_trans = grid.m_grid_root_trans = Rc("object_grid_list", grid.transform, 600, 100).transform;
+			Transform pool = grid.m_grid_pool_root = Go("pool", grid.transform).transform;
+			Row(pool);
+			Go("row_line_item", pool); Go("cell_item", pool); Go("cell_line", pool);
+			grid.m_col_style = "1:3"; grid.m_row_width = 600;
+			grid.SetEditorItems(3, 1, 2);
+			grid.UseEditorItems();
+			Assert.Equal(0, panel.childCount);
+		}
+
 		static bool On(Transform t, string path) { return t.Find(path).gameObject.activeSelf; }
 
 		[Fact]
