@@ -375,6 +375,49 @@ namespace Game.Tests
 			Assert.True(panel.GetComponentsInChildren<RenderContainer>().Length < 25);
 		}
 
+		[Fact]
+		public void ListViewSpacesBlocksDrawsRowsScrolledIntoViewAndMeasuresANewList()
+		{
+			TestEnv.Reset();
+			var rules = typeof(LYUI).GetField("s_block_spacing_list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			rules.SetValue(null, new System.Collections.Generic.List<LYBlockSpacingInfo> { new LYBlockSpacingInfo { upId = "head", downId = "row", spacing = 20 } });
+			try
+			{
+				LYListView lv = ScrollView<LYListView>(out Transform panel, new[] { "head", "row" });
+				lv.m_drag_forward = true;
+				TestEnv.Frames(1);
+				object[] data = new object[39];
+				for (int i = 0; i < data.Length; i++) data[i] = "r" + (i + 1);
+				System.Action<Transform, object, int> fill = (t, d, i) => t.Find("bg").GetComponent<UILabel>().text = (string)d;
+				lv.AddItems("head", true, new object[] { "r0" }, fill);
+				lv.AddItems("row", true, data, fill);
+				lv.UpdateView(true);
+				Transform Row(string text) { foreach (UILabel l in panel.GetComponentsInChildren<UILabel>()) if (l.text == text) return l.transform.parent; return null; }
+				// the rule puts 20 between the head block and the row block below it, none between rows
+				Near(100, Row("r0").localPosition.y);
+				Near(-20, Row("r1").localPosition.y);
+				Near(-120, Row("r2").localPosition.y);
+
+				// 600 further down, rows first placed now (row 12 at -1120) are drawn too
+				lv.m_camera_trans.localPosition += new Vector3(0, -600, 0);
+				TestEnv.Frames(1);
+				Near(-1120, Row("r12").localPosition.y);
+
+				// a one-row list after it is measured anew: it fits the view, so the bar is full
+				lv.AddItems("row", true, new object[] { "x" }, fill);
+				lv.UpdateView(true);
+				Assert.Equal(1f, lv.m_scroll_bar.barSize);
+
+				// laid out upward from the view's bottom, the head still sits 20 above the rows
+				lv.m_drag_forward = false;
+				lv.AddItems("head", true, new object[] { "h" }, fill);
+				lv.AddItems("row", true, new object[] { "a", "b" }, fill);
+				lv.UpdateView(true);
+				Near(Row("a").localPosition.y + 120, Row("h").localPosition.y);
+			}
+			finally { rules.SetValue(null, null); }
+		}
+
 		/// <summary>A slider whose bar widgets hang beside the object the control's marks go under.</summary>
 		static T Slider<T>(string name, int width, out UISlider slider) where T : UIWidget
 		{
