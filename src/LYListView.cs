@@ -67,6 +67,8 @@ public class LYListView : LYScrollView
 
     Action<bool> m_in_view_callback = null;
     int m_in_view_idx = 0;
+    Action<bool> m_on_bottom_press = null;
+    Action<bool> m_on_top_press = null;
 
     public LYListView()
     {
@@ -361,7 +363,9 @@ public class LYListView : LYScrollView
     //设置下拉的时候回调 offset
     public void SetDragBottomCallback(System.Action callback, int distance = 50)
     {
-        m_draggable_camera.onPress += (bool press) => {
+        // Each call replaces the handler of the call before, so the callback fires once per release.
+        m_draggable_camera.onPress -= m_on_bottom_press;
+        m_on_bottom_press = (bool press) => {
             if(press == false)
             {
                 // After release, an upward offset past distance counts as a pull past the bottom.
@@ -375,6 +379,7 @@ public class LYListView : LYScrollView
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_bottom_press;
     }
 
     public void SetDragCallback(System.Action cb_in_offset, System.Action cb_out_offset, System.Action cb_refresh, int distance = 50)
@@ -385,7 +390,8 @@ public class LYListView : LYScrollView
     //设置下拉的时候回调 offset
     public void SetDragTopCallback(System.Action callback, int distance = 50)
     {
-        m_draggable_camera.onPress += (bool press)=>{
+        m_draggable_camera.onPress -= m_on_top_press;
+        m_on_top_press = (bool press)=>{
             if (press == false)
             {
                 // A downward offset past distance counts as a pull past the top.
@@ -399,6 +405,7 @@ public class LYListView : LYScrollView
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_top_press;
     }
 
     public void SetPressCallback(Action<bool> callback)
@@ -413,8 +420,9 @@ public class LYListView : LYScrollView
         m_in_view_idx = idx;
         if (callback != null)
         {
-            // Each non-null call adds the handler again, so repeated calls can make it run more
-            // than once per drag.
+            // Taken off first, so repeated calls leave the handler on once and it runs once per
+            // drag.
+            m_draggable_camera.onDrag -= DragInViewCallback;
             m_draggable_camera.onDrag += DragInViewCallback;
         }
         else
