@@ -693,6 +693,17 @@ namespace Game.Tests
 			list.SetLayerMaxIdx(names.GetRange(0, 2), false);
 			list.SetLayerMaxIdx(names);
 			Assert.Equal("0row_a,1row_b,2row_a,3row_b", Shown());
+
+			// a fixed grid of two 100 wide, 50 high columns: row centres half a row down
+			Transform cells_panel = Go("cells_panel", win).transform;
+			cells_panel.gameObject.AddComponent<BoxCollider>().size = new Vector3(200, 200, 0);
+			Transform cells = Go("cells", cells_panel).transform;
+			Go("cell", cells);
+			DynamicObjList fixed_list = new DynamicObjList();
+			fixed_list.Init(cells_panel, cells, 50, 100, 2);
+			System.Collections.Generic.List<Transform> made = fixed_list.LuaInstantiate(3);
+			Assert.Equal(new Vector3(100, -25, 0), made[1].localPosition);
+			Assert.Equal(new Vector3(0, -75, 0), made[2].localPosition);
 		}
 	}
 }
