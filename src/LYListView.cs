@@ -67,6 +67,8 @@ public class LYListView : LYScrollView
 
     Action<bool> m_in_view_callback = null;
     int m_in_view_idx = 0;
+    Action<bool> m_on_bottom_press = null;
+    Action<bool> m_on_top_press = null;
 
     public LYListView()
     {
@@ -174,8 +176,8 @@ public class LYListView : LYScrollView
         {
             m_generate_place_item_extreme_idx = m_item_list.Count - 1;
         }
-        // Equal values mean the first GetObjectsPanelBounds call reuses the cached bounds.
-        m_last_generate_place_item_extreme_idx = m_generate_place_item_extreme_idx;
+        // -1 makes the first GetObjectsPanelBounds call measure the new list, as AddExtraItems does.
+        m_last_generate_place_item_extreme_idx = -1;
 
         SetItemListByCameraPos(true);
 
@@ -361,7 +363,9 @@ public class LYListView : LYScrollView
     //设置下拉的时候回调 offset
     public void SetDragBottomCallback(System.Action callback, int distance = 50)
     {
-        m_draggable_camera.onPress += (bool press) => {
+        // Each call replaces the handler of the call before, so the callback fires once per release.
+        m_draggable_camera.onPress -= m_on_bottom_press;
+        m_on_bottom_press = (bool press) => {
             if(press == false)
             {
                 // After release, an upward offset past distance counts as a pull past the bottom.
@@ -375,6 +379,7 @@ public class LYListView : LYScrollView
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_bottom_press;
     }
 
     public void SetDragCallback(System.Action cb_in_offset, System.Action cb_out_offset, System.Action cb_refresh, int distance = 50)
@@ -385,7 +390,8 @@ public class LYListView : LYScrollView
     //设置下拉的时候回调 offset
     public void SetDragTopCallback(System.Action callback, int distance = 50)
     {
-        m_draggable_camera.onPress += (bool press)=>{
+        m_draggable_camera.onPress -= m_on_top_press;
+        m_on_top_press = (bool press)=>{
             if (press == false)
             {
                 // A downward offset past distance counts as a pull past the top.
@@ -399,6 +405,7 @@ public class LYListView : LYScrollView
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_top_press;
     }
 
     public void SetPressCallback(Action<bool> callback)
@@ -413,8 +420,9 @@ public class LYListView : LYScrollView
         m_in_view_idx = idx;
         if (callback != null)
         {
-            // Each non-null call adds the handler again, so repeated calls can make it run more
-            // than once per drag.
+            // Taken off first, so repeated calls leave the handler on once and it runs once per
+            // drag.
+            m_draggable_camera.onDrag -= DragInViewCallback;
             m_draggable_camera.onDrag += DragInViewCallback;
         }
         else
@@ -586,14 +594,14 @@ public class LYListView : LYScrollView
         }
         else
         {
-            var item_rect = new Rect();
-            item_rect.size = item.m_size;
-            item_rect.center = item.m_position;
-
             if (item.m_status == ItemStatus.UnInit)
             {
                 GenerateItemsPlace(idx);
             }
+
+            var item_rect = new Rect();
+            item_rect.size = item.m_size;
+            item_rect.center = item.m_position;
 
             if (view_rect.Overlaps(item_rect))
             {
@@ -674,7 +682,6 @@ public class LYListView : LYScrollView
                 item_margin.x = 0;
             }
       
-            cur_gap_id = item.m_gap_id;
             Vector2 pop_top = Vector2.zero;
             while (space_stack.Count > 0)
             {
@@ -687,8 +694,9 @@ public class LYListView : LYScrollView
                 {
                     if (cur_item_need_gap)
                     {
-                        // The vertical margin between blocks comes from the gap ids only after a
-                        // wrap has happened; items on the first row get no vertical margin.
+                        // The vertical margin between blocks comes from the gap ids of the item
+                        // before and this one, only after a wrap has happened; items on the first
+                        // row get no vertical margin.
                         LYUI.GetBlockSpacingInfo(cur_gap_id, item.m_gap_id, ref item_margin.y);
                     }
                     else
@@ -737,6 +745,7 @@ public class LYListView : LYScrollView
             space_stack.Push(new Vector2(pop_top.x + rect_size.x + item_margin.x, pop_top.y));
 
             min_down_space = new Vector2(pop_top.x + rect_size.x + item_margin.x, new_down_y);
+            cur_gap_id = item.m_gap_id;
         }
 
     }
@@ -782,7 +791,6 @@ public class LYListView : LYScrollView
                 item_margin.x = 0;
             }
 
-            cur_gap_id = item.m_gap_id;
             Vector2 pop_top = Vector2.zero;
             while (space_stack.Count > 0)
             {
@@ -792,7 +800,9 @@ public class LYListView : LYScrollView
                 {
                     if (cur_item_need_gap)
                     {
-                        LYUI.GetBlockSpacingInfo(cur_gap_id, item.m_gap_id, ref item_margin.y);
+                        // Laid out upward, so this item is the upper block and the one placed
+                        // before it the lower.
+                        LYUI.GetBlockSpacingInfo(item.m_gap_id, cur_gap_id, ref item_margin.y);
                     }
                     else
                     {
@@ -840,6 +850,7 @@ public class LYListView : LYScrollView
             }
             space_stack.Push(new Vector2(pop_top.x - (rect_size.x + item_margin.x), pop_top.y));
             min_down_space = new Vector2(pop_top.x - (rect_size.x + item_margin.x), new_down_y);
+            cur_gap_id = item.m_gap_id;
         }
     }
 
@@ -939,8 +950,8 @@ public class LYListView : LYScrollView
 
     protected override Bounds GetObjectsPanelBounds()
     {
-        // Bounds are recalculated only when the placed range has grown; AddExtraItems sets the
-        // last index to -1 to force this.
+        // Bounds are recalculated only when the placed range has grown; UpdateView and
+        // AddExtraItems set the last index to -1 to force this.
         if (m_generate_place_item_extreme_idx != m_last_generate_place_item_extreme_idx)
         {
             m_last_generate_place_item_extreme_idx = m_generate_place_item_extreme_idx;

@@ -207,6 +207,21 @@ namespace Game.Tests
 			Near(40, grid_rc.m_size.y);
 		}
 
+		[Fact]
+		public void GridEditorPreviewWithOnlyItsOwnPrefabsPlacesNothing()
+		{
+			TestEnv.Reset();
+			LYGrid grid = Rc("grid", Rc("grid_doc", null, 600, 0).transform, 600, 0).gameObject.AddComponent<LYGrid>();
+			Transform panel = grid.m_objects_panel_trans = grid.m_grid_root_trans = Rc("object_grid_list", grid.transform, 600, 100).transform;
+			Transform pool = grid.m_grid_pool_root = Go("pool", grid.transform).transform;
+			Row(pool);
+			Go("row_line_item", pool); Go("cell_item", pool); Go("cell_line", pool);
+			grid.m_col_style = "1:3"; grid.m_row_width = 600;
+			grid.SetEditorItems(3, 1, 2);
+			grid.UseEditorItems();
+			Assert.Equal(0, panel.childCount);
+		}
+
 		static bool On(Transform t, string path) { return t.Find(path).gameObject.activeSelf; }
 
 		[Fact]
@@ -358,6 +373,49 @@ namespace Game.Tests
 			Assert.False(lv.IsPreviewIndex(1));
 			Assert.True(Mathf.Abs(lv.m_camera_trans.localPosition.y - (100 - 3000)) < 150);
 			Assert.True(panel.GetComponentsInChildren<RenderContainer>().Length < 25);
+		}
+
+		[Fact]
+		public void ListViewSpacesBlocksDrawsRowsScrolledIntoViewAndMeasuresANewList()
+		{
+			TestEnv.Reset();
+			var rules = typeof(LYUI).GetField("s_block_spacing_list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			rules.SetValue(null, new System.Collections.Generic.List<LYBlockSpacingInfo> { new LYBlockSpacingInfo { upId = "head", downId = "row", spacing = 20 } });
+			try
+			{
+				LYListView lv = ScrollView<LYListView>(out Transform panel, new[] { "head", "row" });
+				lv.m_drag_forward = true;
+				TestEnv.Frames(1);
+				object[] data = new object[39];
+				for (int i = 0; i < data.Length; i++) data[i] = "r" + (i + 1);
+				System.Action<Transform, object, int> fill = (t, d, i) => t.Find("bg").GetComponent<UILabel>().text = (string)d;
+				lv.AddItems("head", true, new object[] { "r0" }, fill);
+				lv.AddItems("row", true, data, fill);
+				lv.UpdateView(true);
+				Transform Row(string text) { foreach (UILabel l in panel.GetComponentsInChildren<UILabel>()) if (l.text == text) return l.transform.parent; return null; }
+				// the rule puts 20 between the head block and the row block below it, none between rows
+				Near(100, Row("r0").localPosition.y);
+				Near(-20, Row("r1").localPosition.y);
+				Near(-120, Row("r2").localPosition.y);
+
+				// 600 further down, rows first placed now (row 12 at -1120) are drawn too
+				lv.m_camera_trans.localPosition += new Vector3(0, -600, 0);
+				TestEnv.Frames(1);
+				Near(-1120, Row("r12").localPosition.y);
+
+				// a one-row list after it is measured anew: it fits the view, so the bar is full
+				lv.AddItems("row", true, new object[] { "x" }, fill);
+				lv.UpdateView(true);
+				Assert.Equal(1f, lv.m_scroll_bar.barSize);
+
+				// laid out upward from the view's bottom, the head still sits 20 above the rows
+				lv.m_drag_forward = false;
+				lv.AddItems("head", true, new object[] { "h" }, fill);
+				lv.AddItems("row", true, new object[] { "a", "b" }, fill);
+				lv.UpdateView(true);
+				Near(Row("a").localPosition.y + 120, Row("h").localPosition.y);
+			}
+			finally { rules.SetValue(null, null); }
 		}
 
 		/// <summary>A slider whose bar widgets hang beside the object the control's marks go under.</summary>
@@ -636,6 +694,22 @@ namespace Game.Tests
 			Assert.Equal("3row_b,4row_a,5row_b,6row_a,7row_b", Shown());
 			Assert.True(grid.childCount <= 9, "children " + grid.childCount);
 			UICamera.Notify(row2.gameObject, "OnPress", false);
+
+			// cut to two rows in place, the items past them hold no row; a new list takes every item back and fills from the top
+			list.SetLayerMaxIdx(names.GetRange(0, 2), false);
+			list.SetLayerMaxIdx(names);
+			Assert.Equal("0row_a,1row_b,2row_a,3row_b", Shown());
+
+			// a fixed grid of two 100 wide, 50 high columns: row centres half a row down
+			Transform cells_panel = Go("cells_panel", win).transform;
+			cells_panel.gameObject.AddComponent<BoxCollider>().size = new Vector3(200, 200, 0);
+			Transform cells = Go("cells", cells_panel).transform;
+			Go("cell", cells);
+			DynamicObjList fixed_list = new DynamicObjList();
+			fixed_list.Init(cells_panel, cells, 50, 100, 2);
+			System.Collections.Generic.List<Transform> made = fixed_list.LuaInstantiate(3);
+			Assert.Equal(new Vector3(100, -25, 0), made[1].localPosition);
+			Assert.Equal(new Vector3(0, -75, 0), made[2].localPosition);
 		}
 	}
 }
