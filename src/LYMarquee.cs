@@ -71,7 +71,6 @@ public class LYMarquee : MonoBehaviour
         if (need_clear)
         {
             m_item_temp_info_list.Clear();
-            m_trans_list.Clear();
         }
         for (int i = 0; i < data_list.Length; i++)
         {
@@ -127,6 +126,7 @@ public class LYMarquee : MonoBehaviour
             m_item_pool.AddItem(m_item_info_list[i].m_trans);
         }
         m_item_info_list.Clear();
+        m_trans_list.Clear();
         // The staged list becomes the live list and the stage is emptied, so a second UpdateView
         // with no new AddItems shows nothing.
         m_item_info_list.AddRange(m_item_temp_info_list);
@@ -144,7 +144,7 @@ public class LYMarquee : MonoBehaviour
         m_item_pool.SetOtherDeactive();
         m_current_index = 0;
         m_current_loop = 0;
-        if (m_loop == -1 || m_current_loop < m_loop)
+        if (m_item_info_list.Count > 0 && (m_loop == -1 || m_current_loop < m_loop))
         {
             BeginDisplay();
         }

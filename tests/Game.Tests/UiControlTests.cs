@@ -592,6 +592,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MarqueeShowsOnlyTheListOfItsLastUpdateView()
+		{
+			TestEnv.Reset();
+			RenderContainer rc = Rc("marquee", null, 400, 40);
+			LYMarquee marquee = rc.gameObject.AddComponent<LYMarquee>();
+			Transform panel = marquee.m_objects_panel_trans = Go("panel", rc.transform).transform;
+			Rc("text", Rc("notice", panel, 200, 40).transform, 100, 40).gameObject.AddComponent<UILabel>();
+			marquee.SetEditorItems(0, -1, null, "h:1");
+			System.Action<Transform, object, int> set = (t, d, i) => t.GetComponentInChildren<UILabel>().text = (string)d;
+			string Shown() { var l = new System.Collections.Generic.List<string>(); foreach (UILabel x in panel.GetComponentsInChildren<UILabel>()) l.Add(x.text); return string.Join(",", l); }
+			Transform Item(string text) { foreach (UILabel l in panel.GetComponentsInChildren<UILabel>()) if (l.text == text) return l.transform.parent; return null; }
+			marquee.AddItems("notice", new object[] { "a", "b" }, set, false);
+			marquee.UpdateView(0, -1);
+
+			// items staged anew while "a" scrolls wait for UpdateView: the shown list goes on to "b"
+			FramesUntil(() => Item("a") != null && Item("a").localPosition.x < 100);
+			marquee.AddItems("notice", new object[] { "c" }, set, true);
+			FramesUntil(() => Shown() == "b" && Item("b").localPosition.x < 100);
+			// UpdateView mid-scroll shows the new list alone, its item starting past the right edge
+			marquee.UpdateView(0, -1);
+			Assert.Equal("c", Shown());
+			Near(300, Item("c").localPosition.x);
+			// nothing staged since: nothing shown
+			marquee.UpdateView(0, -1);
+			Assert.Equal("", Shown());
+			TestEnv.Frames(3);
+			Assert.Equal("", Shown());
+		}
+
+		[Fact]
 		public void DynamicObjListLaysOutRowsNearTheCameraAndRecyclesThem()
 		{
 			TestEnv.Reset();
