@@ -41,6 +41,9 @@ public class LYScrollView : MonoBehaviour
     private System.Action m_cb_out_offset;
     private System.Action m_cb_refresh;
     private int m_offset_distance = 50;
+    private System.Action<bool> m_on_bottom_press;
+    private System.Action<bool> m_on_top_press;
+    private System.Action<bool> m_on_refresh_press;
 
     private Bounds m_bounds = new Bounds();
     private bool m_need_update_bounds = false;
@@ -164,12 +167,12 @@ public class LYScrollView : MonoBehaviour
             // Clamps at once so the first frame does not show the panel outside its drag limits.
             ImmediateConstrain();
         }
+        // Forces the cached bounds to be recomputed, since the content may have changed size.
+        m_need_update_bounds = true;
         UpdateScrollBarLengthAndPosition();
         UpdateScrollBar();
         UpdateFloatWindowPosition();
         m_can_preview_trans = true;
-        // Forces the cached bounds to be recomputed, since the content may have changed size.
-        m_need_update_bounds = true;
     }
 
     public virtual bool CanPreviewTrans()
@@ -200,6 +203,8 @@ public class LYScrollView : MonoBehaviour
         if (immediate)
         {
             UpdateScrollBar();
+            if (finished != null)
+                finished();
         }
         else if ((m_camera_trans.localPosition - orignal_pos).sqrMagnitude <= 1.0f)
         {
@@ -454,9 +459,10 @@ public class LYScrollView : MonoBehaviour
     /// <param name="distance"></param>
     public void SetDragBottomCallback(System.Action callback, int distance = 50)
     {
-        // Each call adds another handler and none is ever removed, so repeat calls fire the
-        // callback more than once.
-        m_draggable_camera.onPress += (bool press) =>
+        // Each call replaces the handler of the call before, so the callback fires once per
+        // release.
+        m_draggable_camera.onPress -= m_on_bottom_press;
+        m_on_bottom_press = (bool press) =>
         {
             if (!press)
             {
@@ -472,6 +478,7 @@ public class LYScrollView : MonoBehaviour
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_bottom_press;
     }
     /// <summary>
     /// 设置在拖到顶部方向的边距时触发的事件
@@ -480,7 +487,8 @@ public class LYScrollView : MonoBehaviour
     /// <param name="distance"></param>
     public void SetDragTopCallback(System.Action callback, int distance = 50)
     {
-        m_draggable_camera.onPress += (bool press) =>
+        m_draggable_camera.onPress -= m_on_top_press;
+        m_on_top_press = (bool press) =>
         {
             if (!press)
             {
@@ -494,6 +502,7 @@ public class LYScrollView : MonoBehaviour
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_top_press;
     }
 
     /// <summary>
@@ -503,10 +512,11 @@ public class LYScrollView : MonoBehaviour
     protected virtual Bounds GetObjectsPanelBounds()
     {
         // Bounds are cached until UpdateView marks them dirty, to avoid working them out on every
-        // camera move.
+        // camera move. They are taken in the panel parent's space, where the camera position they
+        // are compared with lies.
         if(m_need_update_bounds)
         {
-            m_bounds = NGUIMath.CalculateRelativeWidgetBounds(m_objects_panel_trans);
+            m_bounds = NGUIMath.CalculateRelativeWidgetBounds(m_objects_panel_trans.parent, m_objects_panel_trans);
             m_need_update_bounds = false;
         }
         return m_bounds;
@@ -530,7 +540,8 @@ public class LYScrollView : MonoBehaviour
         m_cb_out_offset = cb_out_offset;
         m_cb_refresh = cb_refresh;
         m_offset_distance = distance;
-        m_draggable_camera.onPress += (bool press) =>
+        m_draggable_camera.onPress -= m_on_refresh_press;
+        m_on_refresh_press = (bool press) =>
         {
             if (!press)
             {
@@ -545,6 +556,7 @@ public class LYScrollView : MonoBehaviour
                 }
             }
         };
+        m_draggable_camera.onPress += m_on_refresh_press;
     }
 
     /// <summary>

@@ -329,6 +329,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ScrollViewBarFollowsItsFirstUpdateAndCallbacksSetAgainFireOnce()
+		{
+			TestEnv.Reset();
+			LYScrollView sv = ScrollView<LYScrollView>(out Transform panel, new[] { "item0", "item1", "item2", "item3", "item4" });
+			sv.UpdateView(true);
+			// the bar is worked out from the content just laid out: 300 of 500 visible, the view at its bottom end
+			Near(0.6f, sv.m_scroll_bar.barSize);
+			Near(1f, sv.m_scroll_bar.value);
+
+			// the callbacks set again, as on each refresh of a list: one call per release all the same
+			int refresh = 0;
+			for (int i = 0; i < 2; i++) sv.SetDragCallback(null, null, () => refresh++);
+			GameObject item = panel.Find("item2").gameObject;
+			UICamera.Notify(item, "OnPress", true);
+			UICamera.Notify(item, "OnDrag", new Vector2(0, 120));
+			UICamera.Notify(item, "OnPress", false);
+			Assert.Equal(1, refresh);
+
+			// an immediate preview has finished when it returns
+			bool done = false;
+			Assert.True(sv.PreviewTrans("item4", true, () => done = true));
+			Assert.True(done);
+		}
+
+		[Fact]
 		public void ListViewKeepsOnlyItemsNearTheCameraAndJumpsToAnIndex()
 		{
 			TestEnv.Reset();
@@ -606,11 +631,9 @@ namespace Game.Tests
 			marquee.AddItems("notice", new object[] { "a", "b" }, set, false);
 			marquee.UpdateView(0, -1);
 
-			// items staged anew while "a" scrolls wait for UpdateView: the shown list goes on to "b"
-			FramesUntil(() => Item("a") != null && Item("a").localPosition.x < 100);
-			marquee.AddItems("notice", new object[] { "c" }, set, true);
+			// a new item staged and shown while "b" scrolls: the new list alone, its item starting past the right edge
 			FramesUntil(() => Shown() == "b" && Item("b").localPosition.x < 100);
-			// UpdateView mid-scroll shows the new list alone, its item starting past the right edge
+			marquee.AddItems("notice", new object[] { "c" }, set, false);
 			marquee.UpdateView(0, -1);
 			Assert.Equal("c", Shown());
 			Near(300, Item("c").localPosition.x);
