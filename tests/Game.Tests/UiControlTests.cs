@@ -344,6 +344,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ScrollViewBarFollowsItsFirstUpdateAndCallbacksSetAgainFireOnce()
+		{
+			TestEnv.Reset();
+			LYScrollView sv = ScrollView<LYScrollView>(out Transform panel, new[] { "item0", "item1", "item2", "item3", "item4" });
+			sv.UpdateView(true);
+			// the bar is worked out from the content just laid out: 300 of 500 visible, the view at its bottom end
+			Near(0.6f, sv.m_scroll_bar.barSize);
+			Near(1f, sv.m_scroll_bar.value);
+
+			// the callbacks set again, as on each refresh of a list: one call per release all the same
+			int refresh = 0;
+			for (int i = 0; i < 2; i++) sv.SetDragCallback(null, null, () => refresh++);
+			GameObject item = panel.Find("item2").gameObject;
+			UICamera.Notify(item, "OnPress", true);
+			UICamera.Notify(item, "OnDrag", new Vector2(0, 120));
+			UICamera.Notify(item, "OnPress", false);
+			Assert.Equal(1, refresh);
+
+			// an immediate preview has finished when it returns
+			bool done = false;
+			Assert.True(sv.PreviewTrans("item4", true, () => done = true));
+			Assert.True(done);
+		}
+
+		[Fact]
 		public void ListViewKeepsOnlyItemsNearTheCameraAndJumpsToAnIndex()
 		{
 			TestEnv.Reset();
@@ -653,6 +678,34 @@ namespace Game.Tests
 			Assert.False(a.gameObject.activeSelf);
 			Near(0, a.localPosition.x);
 			Assert.True(b.localPosition.x > 200);
+		}
+
+		[Fact]
+		public void MarqueeShowsOnlyTheListOfItsLastUpdateView()
+		{
+			TestEnv.Reset();
+			RenderContainer rc = Rc("marquee", null, 400, 40);
+			LYMarquee marquee = rc.gameObject.AddComponent<LYMarquee>();
+			Transform panel = marquee.m_objects_panel_trans = Go("panel", rc.transform).transform;
+			Rc("text", Rc("notice", panel, 200, 40).transform, 100, 40).gameObject.AddComponent<UILabel>();
+			marquee.SetEditorItems(0, -1, null, "h:1");
+			System.Action<Transform, object, int> set = (t, d, i) => t.GetComponentInChildren<UILabel>().text = (string)d;
+			string Shown() { var l = new System.Collections.Generic.List<string>(); foreach (UILabel x in panel.GetComponentsInChildren<UILabel>()) l.Add(x.text); return string.Join(",", l); }
+			Transform Item(string text) { foreach (UILabel l in panel.GetComponentsInChildren<UILabel>()) if (l.text == text) return l.transform.parent; return null; }
+			marquee.AddItems("notice", new object[] { "a", "b" }, set, false);
+			marquee.UpdateView(0, -1);
+
+			// a new item staged and shown while "b" scrolls: the new list alone, its item starting past the right edge
+			FramesUntil(() => Shown() == "b" && Item("b").localPosition.x < 100);
+			marquee.AddItems("notice", new object[] { "c" }, set, false);
+			marquee.UpdateView(0, -1);
+			Assert.Equal("c", Shown());
+			Near(300, Item("c").localPosition.x);
+			// nothing staged since: nothing shown
+			marquee.UpdateView(0, -1);
+			Assert.Equal("", Shown());
+			TestEnv.Frames(3);
+			Assert.Equal("", Shown());
 		}
 
 		[Fact]
