@@ -89,13 +89,13 @@ public class LYIcon : MonoBehaviour
     {
         // Scales the texture uniformly by the smaller of the width and height ratios so it fits
         // inside the limit box. A 200x100 texture with limit 100x100 gives ratios 0.5 and 1, so
-        // the result is 100x50.
+        // the result is 100x50. A zero limit leaves that side free, so only the other ratio counts.
         Action<UIBasicSprite> LoadedCallback = (UIBasicSprite bs) =>
             {
                 float w = 1.0f * m_limit_width / bs.mainTexture.width;
                 float h = 1.0f * m_limit_height / bs.mainTexture.height;
 
-                if (w >= h)
+                if (w == 0 || (h > 0 && w >= h))
                 {
                     bs.width = (int)(bs.mainTexture.width * h);	// 以High为基准，、
                     bs.height = (int)(bs.mainTexture.height * h);

@@ -27,8 +27,8 @@ public class MyProgress : MonoBehaviour
             Debug.LogError("Values error!");
             return;
         }
-        // Mutates the caller's list by prepending 0 as the first marker, so calling twice with the
-        // same list adds a second leading 0.
+        // Prepends 0 as the first marker to a copy, so the caller's list is left as it was.
+        values = new List<int>(values);
         values.Insert(0, 0);
         var slider = GetComponent<UISlider>();
         UiUtil.SetLabel(Util.GetTrans(transform, "exp_value"), cur_value.ToString());

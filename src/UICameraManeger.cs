@@ -87,12 +87,12 @@ public class UICameraManeger
 					camera_obj.m_depth_use_list.Add((0 == i ? true : false));
 				}
 				m_used_camera_dic.Add(trans, camera_obj);
+				// Only a newly registered window takes a layer and a pooled camera; a window already
+				// registered keeps its own. It must run before SetCamera, which reads the depth and
+				// layer set here.
+				ReAllocationLayerDepth(trans, depth);
+				SetCamera(trans);
 			}
-			// This runs on every call, even for a window that is already registered, so each call
-			// takes a new layer and a new pooled camera. It must run before SetCamera, which reads
-			// the depth and layer set here.
-			ReAllocationLayerDepth(trans, depth);
-			SetCamera(trans);
 			// Returns the entry stored in the dictionary rather than the new object, so callers
 			// share the registered state.
 			camera_obj = m_used_camera_dic[trans];

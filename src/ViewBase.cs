@@ -132,7 +132,7 @@ public abstract class ViewBase : MonoBehaviour
             for (int idx = 0, length = transform.childCount; idx < length; ++idx)
             {
                 var tran = transform.GetChild(idx);
-                if (tran.name.EndsWith("_page"))
+                if (tran.name.EndsWith("_page") && tran.Find("foot/foot_extra_height_root") != null)
                 {
                     RenderContainer node = tran.Find("foot/foot_extra_height_root").GetComponent<RenderContainer>();
                     if (node != null && node.m_size.y != height)
@@ -151,7 +151,7 @@ public abstract class ViewBase : MonoBehaviour
             for (int idx = 0, length = transform.childCount; idx < length; ++idx)
             {
                 var tran = transform.GetChild(idx);
-                if (tran.name.EndsWith("_page"))
+                if (tran.name.EndsWith("_page") && tran.Find("foot/foot_extra_height_root") != null)
                 {
                     RenderContainer node = tran.Find("foot/foot_extra_height_root").GetComponent<RenderContainer>();
                     if (node != null)

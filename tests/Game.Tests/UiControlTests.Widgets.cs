@@ -219,6 +219,12 @@ namespace Game.Tests
 			// the (blank, 2x2) texture is scaled by the smaller ratio to fit the 100x60 box
 			Assert.Equal(60, icon.GetComponent<UITexture>().width);
 			Assert.Equal(60, icon.GetComponent<UITexture>().height);
+			// with only a width limit the width ratio alone scales it
+			icon.SetLoadMergeSize(true, 100);
+			icon.SetIconName("1000-1", false);
+			TestEnv.Frames(2);
+			Assert.Equal(100, icon.GetComponent<UITexture>().width);
+			Assert.Equal(100, icon.GetComponent<UITexture>().height);
 		}
 
 		[Fact]

@@ -44,6 +44,8 @@ namespace Game.Tests
 			box.m_auto_width = box.m_auto_height = true;
 			RenderContainer bg = Rc("bg", box.transform, 0, 0, LayoutType.Extend);
 			bg.m_border = new Vector4(10, 20, 5, 15);
+			RenderContainer frame = Rc("frame", box.transform, 0, 0, LayoutType.Extend);
+			frame.m_border = new Vector4(0, 0, 4, 0);
 			RenderContainer content = Rc("content", box.transform, 100, 40);
 
 			RenderTree tree = RenderUtil.GenerateRenderTree(win);
@@ -61,7 +63,27 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(130, 60), bg.m_size);
 			Assert.Equal(new Vector2(130, 60), box.m_size);
 			Near(-5, content.transform.localPosition.x); Near(5, content.transform.localPosition.y);
+			// a middle Extend child wraps the last one with its own borders: 4 above, none below
+			Near(-5, frame.transform.localPosition.x); Near(7, frame.transform.localPosition.y);
 			Near(-135, box.transform.localPosition.x); Near(110, box.transform.localPosition.y);
+		}
+
+		[Fact]
+		public void FullViewSetsAndReadsTheFootHeightOfItsFootedPages()
+		{
+			TestEnv.Reset();
+			Transform win = Go("X_uiwindow").transform;
+			Go("UICamera", win).AddComponent<Camera>();
+			Rc("tip_pop_page", win, 400, 300);
+			RenderContainer page = Rc("X_page", win, 400, 600);
+			RenderContainer extra = Rc("foot_extra_height_root", Rc("foot", page.transform, 400, 60).transform, 400, 0);
+			ViewBase view = win.gameObject.AddComponent<ViewBaseCSharp>();
+			view.Init();
+			Assert.True(view.IsFullView());
+			// the pop page before it has no foot and is passed over
+			view.SetFootExtra(30);
+			Assert.Equal(30, extra.m_size.y);
+			Assert.Equal(30, view.GetFootExtra());
 		}
 
 		[Fact]
@@ -384,7 +406,8 @@ namespace Game.Tests
 			Go("exp_value", slider.transform).AddComponent<UILabel>();
 			MyProgress progress = slider.gameObject.AddComponent<MyProgress>();
 
-			progress.InitProgress(new System.Collections.Generic.List<int> { 10, 30 }, 20);
+			var values = new System.Collections.Generic.List<int> { 10, 30 };
+			progress.InitProgress(values, 20);
 			// markers 0, 10, 30 spread over 300; 20 lies half way in the second of two segments
 			Assert.Equal("20", Label(slider.transform, "exp_value"));
 			var marks = new System.Collections.Generic.List<Transform>();
@@ -394,6 +417,10 @@ namespace Game.Tests
 			Assert.Equal("30", Label(marks[2], "label"));
 			Near(0.75f, slider.value);
 			Near(225, slider.thumb == null ? slider.transform.Find("thumb").localPosition.x : -1);
+			// a refresh with the same list finds it as it was given
+			progress.InitProgress(values, 20);
+			Assert.Equal(new[] { 10, 30 }, values);
+			Near(0.75f, slider.value);
 		}
 
 		[Fact]

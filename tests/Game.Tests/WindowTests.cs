@@ -220,6 +220,8 @@ namespace Game.Tests
 			Assert.True(cameras.ReturnWindowCamera(windows[3]));
 			GameObject next = new GameObject("N" + WindowManager.WINDOW_END);
 			Assert.Equal(UICameraManeger.CAMERA_BEGIN_LAYER + 3, cameras.GetCamera(next.transform, true).m_layer);
+			// asked again, a registered window keeps its layer and takes no other
+			Assert.Equal(UICameraManeger.CAMERA_BEGIN_LAYER + 3, cameras.GetCamera(next.transform, true).m_layer);
 		}
 	}
 }

@@ -326,7 +326,7 @@ namespace SymeRa.Xml2Prefab
 
 			// Only children between the first and the last are resized here. Each takes the last
 			// child's size plus its own borders; its left edge sits border.x left of the last
-			// child's left edge.
+			// child's left edge and its top edge border.z above the last child's top edge.
 			for (int i = 1, icount = tree.m_child_list.Count - 1;i< icount;i++)
 			{
 				RenderContainer rc = tree.m_child_list[i].m_node;
@@ -338,7 +338,7 @@ namespace SymeRa.Xml2Prefab
 
 					Vector3 offset = Vector3.zero;
 					offset.x = (rc.m_size.x - last_rc.m_size.x)/2 - rc.m_border.x;
-					offset.y = -(rc.m_size.y - last_rc.m_size.y)/2 + rc.m_border.w;
+					offset.y = -(rc.m_size.y - last_rc.m_size.y)/2 + rc.m_border.z;
 					rc.transform.localPosition = last_rc.transform.localPosition + offset;
 
 					UIWidget uiw = rc.transform.GetComponent<UIWidget>();
