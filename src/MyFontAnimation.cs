@@ -95,6 +95,9 @@ public class MyFontAnimation : MonoBehaviour
     {
         if (m_label != null)
         {
+            // The scale tween runs on its own; killed here, it neither undoes this reset nor later
+            // sets the font size from its completion.
+            m_label.transform.DOKill();
             m_label.transform.localScale = Vector3.one;
         }
         StopAllCoroutines();
@@ -161,6 +164,9 @@ public class MyFontAnimation : MonoBehaviour
             });
 
         yield return new WaitForSeconds(m_font_duration);
+        // The wait and the shrink tween end together in either order; a tween still running here is
+        // killed so its completion cannot overwrite the restored font size and scale.
+        m_label.transform.DOKill();
         m_label.width = (int)size.x;
         m_label.height = (int)size.y;
         m_label.overflowMethod = over;
