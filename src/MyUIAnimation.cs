@@ -220,8 +220,9 @@ public class MyUIAnimation : MonoBehaviour
                 }
             }
 
-            // Ordinal string sort: "x10" comes before "x2" unless numbers are zero-padded.
-            mSpriteNames.Sort(string.Compare);
+            // Shorter names first, then by text: "x2" comes before "x10" with or without zero padding,
+            // in the order of the sorted frame numbers.
+            mSpriteNames.Sort((a, b) => a.Length != b.Length ? a.Length - b.Length : string.Compare(a, b));
             sp_name_frames.Sort(SortFunc);
 
             if (mSpriteNames.size > 0 && mSprite != null)
