@@ -51,8 +51,9 @@ public class CameraView
     public void Init(UnityEngine.Transform root, CameraView.ScrollDirection cur_direction = CameraView.ScrollDirection.Vertical)
     {
         this.m_cur_root = root;
-        this.m_scroll_view_camera = this.CreateCamera(root, cur_direction);
+        // Set before CreateCamera, whose StartPos measures the root's movement from it.
         this.m_parent_offset = this.m_cur_root.localPosition;
+        this.m_scroll_view_camera = this.CreateCamera(root, cur_direction);
         if (this.m_scroll_view_camera == null)
         {
             UnityEngine.Debug.Log("[init scroll_view_camera err].");
