@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using DG.Tweening;
 
 /// <summary>
 /// Pools and spawns birds (type 0) or clouds (type 1) around a centre point. It caps the total
@@ -45,6 +46,10 @@ public class CloudBirdAniControl : MonoBehaviour
 
     public void Close()
     {
+        // The returned items stop moving and are no longer counted, so no tween returns one again.
+        foreach (Transform item in m_trans_list)
+            item.DOKill();
+        m_trans_list.Clear();
         m_instant.ReturnAllItem();
     }
 
