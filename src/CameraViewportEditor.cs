@@ -10,6 +10,8 @@ public class CameraViewportEditor : MonoBehaviour {
 		// This debug aid removes itself on Android and iOS.
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
+			// Destroy takes effect at the end of the frame; disabled, this gets no Update before it.
+			enabled = false;
 			Destroy(this);
 		}
 		else
@@ -50,9 +52,11 @@ public class CameraViewportEditor : MonoBehaviour {
 		
 		float halfFOV = (theCamera.fieldOfView  * 0.5f) * Mathf.Deg2Rad;
 		float aspect = theCamera.aspect;
+		// The distance runs along the upper or lower frustum edge; its depth along forward is shorter.
+		distance *= Mathf.Cos(halfFOV);
 		
-		// Half extents at the given distance; with a 60 degree fov and distance 10, height is
-		// about 5.77.
+		// Half extents at that depth; with a 60 degree fov, an edge distance of 10 gives depth 8.66
+		// and height 5.
 		float height = distance * Mathf.Tan(halfFOV);
 		float width = height * aspect;
 		
