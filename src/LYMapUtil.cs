@@ -21,6 +21,11 @@ public class LYMapUtil
     private static List<byte[]> s_sample_bytes_list = new List<byte[]>();
 
     private static LYItemPool s_prefab_pool = new LYItemPool();
+    /// <summary>
+    /// Per root, the prefab name whose load is still to be attached; a later SetPrefab on the root
+    /// replaces or drops it, so an older load stays in the pool.
+    /// </summary>
+    private static Dictionary<Transform, string> s_loading_dict = new Dictionary<Transform, string>();
 
     private const string s_prefab_path = "UI/Scene/WorldMap/";
 
@@ -154,6 +159,7 @@ public class LYMapUtil
 
     private static void SetPrefab(Transform root_trans, string path, string prefab_name, Action<Transform> loaded_func)
     {
+        s_loading_dict.Remove(root_trans);
         bool is_need_new_obj = true;
         if (root_trans.childCount > 0)
         {
@@ -189,12 +195,17 @@ public class LYMapUtil
                     {
                         Transform parent = (Transform)arg1;
                         s_prefab_pool.AddItem(obj_trans, true);
+                        string loading_name;
+                        if (!s_loading_dict.TryGetValue(parent, out loading_name) || loading_name != prefab_name)
+                            return;
+                        s_loading_dict.Remove(parent);
                         Transform tran = s_prefab_pool.GetItem(obj_trans.name);
                         tran.parent = parent;
                         tran.localPosition = Vector3.zero;
                         if (loaded_func != null)
                             loaded_func(tran);
                     };
+                    s_loading_dict[root_trans] = prefab_name;
                     ResMgr.LoadPrefab(path + prefab_name, a, root_trans, s_prefab_pool.GetParent().gameObject);
                 }
             }
