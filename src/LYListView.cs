@@ -232,6 +232,8 @@ public class LYListView : LYScrollView
         {
             SetSpringPosition(false);
             UpdateScrollBar();
+            if (finished != null)
+                finished();
         }
         else
         {

@@ -327,7 +327,7 @@ public class LYMarquee : MonoBehaviour
         {
             if (i == 0)
             {
-                m_interval = float.Parse(tmp_list[i]);
+                m_interval = float.Parse(tmp_list[i], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (i == 1)
             {

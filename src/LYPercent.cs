@@ -145,7 +145,7 @@ public class LYPercent : MonoBehaviour
             var tmp_array = m_editor_chance_list.Split(',');
             for (int i = 0; i < tmp_array.Length; i++)
             {
-                m_chance_list.Add(float.Parse(tmp_array[i]));
+                m_chance_list.Add(float.Parse(tmp_array[i], System.Globalization.CultureInfo.InvariantCulture));
             }
         }
         m_count = m_editor_count;

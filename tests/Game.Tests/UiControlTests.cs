@@ -449,6 +449,10 @@ namespace Game.Tests
 				lv.m_camera_trans.localPosition += new Vector3(0, -600, 0);
 				TestEnv.Frames(1);
 				Near(-1120, Row("r12").localPosition.y);
+				// an immediate jump to a row says at once that it is done
+				bool shown = false;
+				lv.PreviewIndex(30, true, () => shown = true);
+				Assert.True(shown);
 
 				// a one-row list after it is measured anew: it fits the view, so the bar is full
 				lv.AddItems("row", true, new object[] { "x" }, fill);
