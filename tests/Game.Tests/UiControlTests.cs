@@ -686,15 +686,22 @@ namespace Game.Tests
 			Assert.Equal(20, sprite.width);
 		}
 
+		/// <summary>A 400 wide marquee whose pool holds a 200 wide "notice" item with a label.</summary>
+		static LYMarquee Marquee(out Transform panel)
+		{
+			RenderContainer rc = Rc("marquee", null, 400, 40);
+			LYMarquee marquee = rc.gameObject.AddComponent<LYMarquee>();
+			panel = marquee.m_objects_panel_trans = Go("panel", rc.transform).transform;
+			Rc("text", Rc("notice", panel, 200, 40).transform, 100, 40).gameObject.AddComponent<UILabel>();
+			marquee.SetEditorItems(0, -1, null, "h:1");
+			return marquee;
+		}
+
 		[Fact]
 		public void MarqueeSlidesItsItemsAcrossInTurn()
 		{
 			TestEnv.Reset();
-			RenderContainer rc = Rc("marquee", null, 400, 40);
-			LYMarquee marquee = rc.gameObject.AddComponent<LYMarquee>();
-			Transform panel = marquee.m_objects_panel_trans = Go("panel", rc.transform).transform;
-			Rc("text", Rc("notice", panel, 200, 40).transform, 100, 40).gameObject.AddComponent<UILabel>();
-			marquee.SetEditorItems(0, -1, null, "h:1");
+			LYMarquee marquee = Marquee(out Transform panel);
 			marquee.AddItems("notice", new object[] { "a", "b" }, (t, d, i) => t.GetComponentInChildren<UILabel>().text = (string)d, false);
 			marquee.UpdateView(0, -1);
 
@@ -715,11 +722,7 @@ namespace Game.Tests
 		public void MarqueeShowsOnlyTheListOfItsLastUpdateView()
 		{
 			TestEnv.Reset();
-			RenderContainer rc = Rc("marquee", null, 400, 40);
-			LYMarquee marquee = rc.gameObject.AddComponent<LYMarquee>();
-			Transform panel = marquee.m_objects_panel_trans = Go("panel", rc.transform).transform;
-			Rc("text", Rc("notice", panel, 200, 40).transform, 100, 40).gameObject.AddComponent<UILabel>();
-			marquee.SetEditorItems(0, -1, null, "h:1");
+			LYMarquee marquee = Marquee(out Transform panel);
 			System.Action<Transform, object, int> set = (t, d, i) => t.GetComponentInChildren<UILabel>().text = (string)d;
 			string Shown() { var l = new System.Collections.Generic.List<string>(); foreach (UILabel x in panel.GetComponentsInChildren<UILabel>()) l.Add(x.text); return string.Join(",", l); }
 			Transform Item(string text) { foreach (UILabel l in panel.GetComponentsInChildren<UILabel>()) if (l.text == text) return l.transform.parent; return null; }
