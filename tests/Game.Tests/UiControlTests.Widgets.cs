@@ -132,15 +132,22 @@ namespace Game.Tests
 			Assert.False(slots.GetChild(0).gameObject.activeSelf);
 		}
 
+		/// <summary>A child of a window that has its camera, with a 100x200 collider marking its view.</summary>
+		static Transform ViewInWindow(string name, out Transform win)
+		{
+			win = Go("X_uiwindow").transform;
+			UICameraManeger.GetInstance().GetCamera(win, true, 0);
+			Transform view = Go(name, win).transform;
+			view.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 200, 0);
+			return view;
+		}
+
 		[Fact]
 		public void CameraViewPutsAScrollCameraOverItsRoot()
 		{
 			TestEnv.Reset();
 			TestEnv.StartGame();
-			Transform win = Go("X_uiwindow").transform;
-			UICameraManeger.GetInstance().GetCamera(win, true, 0);
-			Transform root = Go("scroll", win).transform;
-			root.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 200, 0);
+			Transform root = ViewInWindow("scroll", out Transform win);
 			for (int i = 0; i < 3; i++)
 			{
 				UISprite item = Widget("item" + i, root, 100, 100);

@@ -747,10 +747,7 @@ namespace Game.Tests
 		{
 			TestEnv.Reset();
 			TestEnv.StartGame();
-			Transform win = Go("X_uiwindow").transform;
-			UICameraManeger.GetInstance().GetCamera(win, true, 0);
-			Transform panel = Go("list_panel", win).transform;
-			panel.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 200, 0);
+			Transform panel = ViewInWindow("list_panel", out Transform win);
 			Transform grid = Go("grid", panel).transform;
 			foreach (var (name, h) in new[] { ("row_a", 50), ("row_b", 100) })
 			{
