@@ -13,14 +13,14 @@ public class GamePlugin
     public static void PluginRegister()
     {
 
-        Manager.RegistPlugin("DataRefresh", 1);
-        Manager.RegistPlugin("LogUtil", 1);
+        Manager.RegistPlugin("DataRefresh", (int)Plugin.EnumPluginType.SYSTEM);
+        Manager.RegistPlugin("LogUtil", (int)Plugin.EnumPluginType.SYSTEM);
 
-        Manager.RegistPlugin("Error", 0);
-        Manager.RegistPlugin("AMeau", 0);
-        Manager.RegistPlugin("Loading", 0);
-        Manager.RegistPlugin("AccountLogin", 0);
-        Manager.RegistPlugin("Maintain", 0);
+        Manager.RegistPlugin("Error", (int)Plugin.EnumPluginType.UI);
+        Manager.RegistPlugin("AMeau", (int)Plugin.EnumPluginType.UI);
+        Manager.RegistPlugin("Loading", (int)Plugin.EnumPluginType.UI);
+        Manager.RegistPlugin("AccountLogin", (int)Plugin.EnumPluginType.UI);
+        Manager.RegistPlugin("Maintain", (int)Plugin.EnumPluginType.UI);
 
     }
 }
