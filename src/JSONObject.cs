@@ -521,7 +521,6 @@ public class JSONObject
     {
         if (obj != null && m_tiny_node.IsTable())
         {
-            Dictionary<string, Node> table = (Dictionary<string, Node>)m_tiny_node;
             for (int i = 0; i < obj.keys_count; ++i)
             {
                 // This check is what preserves existing values; removing it turns this method into
@@ -546,8 +545,6 @@ public class JSONObject
         // kept.
         if (obj != null && m_tiny_node.IsTable())
         {
-            Dictionary<string, Node> table = (Dictionary<string, Node>)m_tiny_node;
-
             for (int i = 0; i < obj.keys_count; ++i)
             {
                 m_tiny_node[obj.keys[i]] = obj.m_tiny_node[obj.keys[i]];

@@ -60,7 +60,6 @@ public class LoginModel :MonoBehaviour
     {
         //主文档
         string docName = "document_english.bytes.txt";
-        int language = ConfigUtil.GetIntField(ConfigType.LanguageId);
         // The default name above is always replaced by the current language's name.
         docName = "document_" + GetCurLanguageString() + ".bytes.txt";
         return docName;
@@ -70,7 +69,6 @@ public class LoginModel :MonoBehaviour
     {
         //副本文档
         string docName = "sub_document_english.bytes.txt";
-        int language = ConfigUtil.GetIntField(ConfigType.LanguageId);
         docName = "sub_document_" + GetCurLanguageString() + ".bytes.txt";
         return docName;
     }

@@ -21,7 +21,7 @@ public class TimerManager : Manager
     {
         m_timer_objects.Clear();
 
-        m_timer_manager = (TimerManager)Manager.GetManagerObj().AddComponent<TimerManager>();
+        m_timer_manager = Manager.GetManagerObj().AddComponent<TimerManager>();
         m_timer_manager.StartTimer();
     }
 
