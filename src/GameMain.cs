@@ -76,8 +76,8 @@ public class GameMain : MonoBehaviour
 		{
 			//通知信鸽
             NotificationUtil.ResetBadgeNumber();
-			long server_time = TimerManager.UnixTime();
-			long time_offset = server_time - m_pause_time;
+			long resume_time = TimerManager.UnixTime();
+			long time_offset = resume_time - m_pause_time;
 			// Reloads only when paused longer than the interval and not during a game.
 			if (time_offset > Const.RELOAD_INTERVAL && !Const.IS_IN_GAME)
 			{

@@ -15,7 +15,7 @@ public struct Requirement
     public bool m_is_the_limit;
     public float m_reduce_resource;                         // 建造减少材料数量 万分之一为单位
     public Requirement(
-        bool m_is_limit = false
+        bool is_limit = false
         )
     {
         m_type = -1;                                    
@@ -25,7 +25,7 @@ public struct Requirement
         m_own = -1;
         m_icon_name = string.Empty;
         m_meeted = false;
-        m_is_the_limit = m_is_limit;
+        m_is_the_limit = is_limit;
         m_desc = string.Empty;
         m_throne_research_resource_require = -1;
         m_reduce_resource = 0;
