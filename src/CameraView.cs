@@ -9,7 +9,7 @@ public class CameraView
     private CameraQueueObj m_cur_queue_obj;
     private UnityEngine.Transform m_cur_root;
     private UnityEngine.GameObject m_top_left;
-    private UnityEngine.GameObject m_button_right;
+    private UnityEngine.GameObject m_bottom_right;
     private UnityEngine.Vector3 start_tl_pos;
     private UnityEngine.Vector3 start_br_pos;
     private UnityEngine.Vector3 m_parent_offset;
@@ -38,9 +38,9 @@ public class CameraView
     /// </summary>
     public UnityEngine.Vector3 CenterLocalPos()
     {
-        UnityEngine.Vector3 vector = (this.m_top_left.transform.localPosition + this.m_button_right.transform.localPosition) / 2f;
-        UnityEngine.Vector3 a = this.m_button_right.transform.localPosition - this.m_top_left.transform.localPosition;
-        UnityEngine.Vector3 result = new UnityEngine.Vector3(vector.x + this.m_cur_root.localPosition.x - this.m_parent_offset.x, this.TransBounds.max.y - UnityEngine.Mathf.Abs(a.y) / 2f, 0f);
+        UnityEngine.Vector3 center = (this.m_top_left.transform.localPosition + this.m_bottom_right.transform.localPosition) / 2f;
+        UnityEngine.Vector3 diagonal = this.m_bottom_right.transform.localPosition - this.m_top_left.transform.localPosition;
+        UnityEngine.Vector3 result = new UnityEngine.Vector3(center.x + this.m_cur_root.localPosition.x - this.m_parent_offset.x, this.TransBounds.max.y - UnityEngine.Mathf.Abs(diagonal.y) / 2f, 0f);
         return result;
     }
 
@@ -69,13 +69,13 @@ public class CameraView
     /// </summary>
     private void ResetTopBottomPos()
     {
-        UnityEngine.Vector3 localPosition = this.m_top_left.transform.localPosition;
-        UnityEngine.Vector3 localPosition2 = this.m_button_right.transform.localPosition;
-        UnityEngine.Vector3 localPosition3 = this.m_cur_root.localPosition;
-        localPosition.x = this.start_tl_pos.x + this.m_parent_offset.x - localPosition3.x;
-        localPosition2.x = this.start_br_pos.x + this.m_parent_offset.x - localPosition3.x;
-        this.m_top_left.transform.localPosition = localPosition;
-        this.m_button_right.transform.localPosition = localPosition2;
+        UnityEngine.Vector3 top_left_pos = this.m_top_left.transform.localPosition;
+        UnityEngine.Vector3 bottom_right_pos = this.m_bottom_right.transform.localPosition;
+        UnityEngine.Vector3 root_pos = this.m_cur_root.localPosition;
+        top_left_pos.x = this.start_tl_pos.x + this.m_parent_offset.x - root_pos.x;
+        bottom_right_pos.x = this.start_br_pos.x + this.m_parent_offset.x - root_pos.x;
+        this.m_top_left.transform.localPosition = top_left_pos;
+        this.m_bottom_right.transform.localPosition = bottom_right_pos;
     }
 
     /// <summary>
@@ -90,10 +90,10 @@ public class CameraView
         this.ResetTopBottomPos();
         // Disables the spring so a running spring does not pull the camera away from the position
         // set below.
-        SpringPosition component = this.m_scroll_view_camera.GetComponent<SpringPosition>();
-        if (component != null)
+        SpringPosition spring = this.m_scroll_view_camera.GetComponent<SpringPosition>();
+        if (spring != null)
         {
-            component.enabled = false;
+            spring.enabled = false;
         }
         if (re_position)
         {
@@ -110,8 +110,8 @@ public class CameraView
             // the view. A collider whose parent has a UISlider, or that has no parent, gets no new
             // UIDragCamera. That way a slider keeps its own drag. A UIDragCamera that already
             // exists is always re-pointed.
-            UnityEngine.BoxCollider[] componentsInChildren = this.m_cur_root.GetComponentsInChildren<UnityEngine.BoxCollider>();
-            foreach (UnityEngine.BoxCollider boxCollider in componentsInChildren)
+            UnityEngine.BoxCollider[] colliders = this.m_cur_root.GetComponentsInChildren<UnityEngine.BoxCollider>();
+            foreach (UnityEngine.BoxCollider boxCollider in colliders)
             {
                 UIDragCamera uidragCamera = boxCollider.gameObject.GetComponent<UIDragCamera>();
                 if (uidragCamera == null && boxCollider.transform.parent != null && boxCollider.transform.parent.GetComponent<UISlider>() == null)
@@ -140,14 +140,14 @@ public class CameraView
         Util.SetActive(root, true);
         // The prefab is expected to carry UIDraggableCamera and UIViewport, since both are used
         // below without a null check.
-        UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>((UnityEngine.GameObject)ResourceManager.Load(this.dragable_camera_prefab, null));
-        if (gameObject == null)
+        UnityEngine.GameObject camera_obj = UnityEngine.Object.Instantiate<UnityEngine.GameObject>((UnityEngine.GameObject)ResourceManager.Load(this.dragable_camera_prefab, null));
+        if (camera_obj == null)
         {
             UnityEngine.Debug.Log("[scroll_view_camera load fail].");
             return null;
         }
-        gameObject.name = root.name + "_scroll_camera";
-        this.cur_dragable_camera_sp = gameObject.GetComponent<UIDraggableCamera>();
+        camera_obj.name = root.name + "_scroll_camera";
+        this.cur_dragable_camera_sp = camera_obj.GetComponent<UIDraggableCamera>();
         // Vertical drags move only y, Horizontal drags move only x, and none gives a zero scale so
         // dragging does not move the camera.
         if (cur_direction == CameraView.ScrollDirection.Vertical)
@@ -162,51 +162,51 @@ public class CameraView
         {
             this.cur_dragable_camera_sp.scale = UnityEngine.Vector2.zero;
         }
-        gameObject.transform.parent = root;
-        gameObject.transform.localScale = UnityEngine.Vector3.one;
-        gameObject.SetActive(false);
-        UIViewport component = gameObject.GetComponent<UIViewport>();
+        camera_obj.transform.parent = root;
+        camera_obj.transform.localScale = UnityEngine.Vector3.one;
+        camera_obj.SetActive(false);
+        UIViewport viewport = camera_obj.GetComponent<UIViewport>();
         // The viewport corners and StartPos are set only when the root has a BoxCollider. That
         // collider defines the visible rectangle.
-        UnityEngine.BoxCollider component2 = root.GetComponent<UnityEngine.BoxCollider>();
-        if (component2 != null)
+        UnityEngine.BoxCollider root_collider = root.GetComponent<UnityEngine.BoxCollider>();
+        if (root_collider != null)
         {
-            UnityEngine.BoxCollider boxCollider = gameObject.AddComponent<UnityEngine.BoxCollider>();
+            UnityEngine.BoxCollider boxCollider = camera_obj.AddComponent<UnityEngine.BoxCollider>();
             // The camera's own collider takes the root collider's size, placed 10 units forward in
             // z.
             boxCollider.center = UnityEngine.Vector3.forward * 10f;
-            boxCollider.size = component2.size;
-            component.sourceCamera = UICameraManeger.GetInstance().GetUICamera();
-            if (component.sourceCamera == null)
+            boxCollider.size = root_collider.size;
+            viewport.sourceCamera = UICameraManeger.GetInstance().GetUICamera();
+            if (viewport.sourceCamera == null)
             {
                 UnityEngine.Debug.Log("[important err.view port camera null]");
                 return null;
             }
             // Absolute values keep top_left above and to the left of bottom_right even when the
             // collider size is negative.
-            component2.size = new UnityEngine.Vector2(UnityEngine.Mathf.Abs(component2.size.x), UnityEngine.Mathf.Abs(component2.size.y));
+            root_collider.size = new UnityEngine.Vector2(UnityEngine.Mathf.Abs(root_collider.size.x), UnityEngine.Mathf.Abs(root_collider.size.y));
             this.m_top_left = new UnityEngine.GameObject("top_left");
             this.m_top_left.transform.parent = root;
             this.m_top_left.transform.localScale = UnityEngine.Vector3.one;
             // Example: center (0,0) and size (400,300) give top_left (-200,150) and bottom_right
             // (200,-150).
-            this.start_tl_pos = component2.center + new UnityEngine.Vector3(-component2.size.x / 2f, component2.size.y / 2f, 0f);
+            this.start_tl_pos = root_collider.center + new UnityEngine.Vector3(-root_collider.size.x / 2f, root_collider.size.y / 2f, 0f);
             this.m_top_left.transform.localPosition = this.start_tl_pos;
-            component.topLeft = this.m_top_left.transform;
-            this.m_button_right = new UnityEngine.GameObject("bottom_right");
-            this.m_button_right.transform.parent = root;
-            this.m_button_right.transform.localScale = UnityEngine.Vector3.one;
-            this.start_br_pos = component2.center + new UnityEngine.Vector3(component2.size.x / 2f, -component2.size.y / 2f, 0f);
-            this.m_button_right.transform.localPosition = this.start_br_pos;
-            component.bottomRight = this.m_button_right.transform;
-            gameObject.transform.localPosition = this.StartPos;
+            viewport.topLeft = this.m_top_left.transform;
+            this.m_bottom_right = new UnityEngine.GameObject("bottom_right");
+            this.m_bottom_right.transform.parent = root;
+            this.m_bottom_right.transform.localScale = UnityEngine.Vector3.one;
+            this.start_br_pos = root_collider.center + new UnityEngine.Vector3(root_collider.size.x / 2f, -root_collider.size.y / 2f, 0f);
+            this.m_bottom_right.transform.localPosition = this.start_br_pos;
+            viewport.bottomRight = this.m_bottom_right.transform;
+            camera_obj.transform.localPosition = this.StartPos;
             // The root's collider is removed after its size is copied. The camera's collider takes
             // its place.
-            UnityEngine.Object.Destroy(component2);
+            UnityEngine.Object.Destroy(root_collider);
         }
         // Re-sorts NGUI's cameras now that a new one exists.
         UICamera.ReSortCamera();
-        return gameObject;
+        return camera_obj;
     }
 
     /// <summary>
