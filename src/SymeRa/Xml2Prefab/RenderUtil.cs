@@ -405,17 +405,17 @@ namespace SymeRa.Xml2Prefab
 					}
 
 					// Y of this child's lower edge, including its margin.
-					float bar = new_top_left.y-(child_rc.m_size.y + child_margin.y);
-					float foo = new_top_left.x;
+					float bottom_y = new_top_left.y-(child_rc.m_size.y + child_margin.y);
+					float slot_x = new_top_left.x;
 					// Slots lying higher than the child's lower edge are now covered and get
 					// popped. The leftmost x among them becomes the start of the new slot below
 					// the child.
 					while (helper_stack.Count > 0)
 					{
 						Vector2 next_cell = helper_stack.Peek();
-						if (next_cell.y - bar > 0.001f)
+						if (next_cell.y - bottom_y > 0.001f)
 						{
-							foo = next_cell.x;
+							slot_x = next_cell.x;
 							helper_stack.Pop();
 						}
 						else
@@ -426,13 +426,13 @@ namespace SymeRa.Xml2Prefab
 
 					// A slot below the child is pushed only if it lies lower than the previous
 					// box's lower edge. The 0.001 tolerance absorbs float error.
-					if (bar-last_box_top_left.y > 0.001f)
+					if (bottom_y-last_box_top_left.y > 0.001f)
 					{
-						helper_stack.Push(new Vector2(foo, bar));
+						helper_stack.Push(new Vector2(slot_x, bottom_y));
 					}
 					// Pushed last so the next child tries the space to this child's right first.
 					helper_stack.Push(new Vector2(new_top_left.x + child_rc.m_size.x + child_margin.x, new_top_left.y));
-					last_box_top_left = new Vector2(new_top_left.x + child_rc.m_size.x + child_margin.x, bar);
+					last_box_top_left = new Vector2(new_top_left.x + child_rc.m_size.x + child_margin.x, bottom_y);
 				}
 
 				FixRenderContainerPosition(child_rc);
