@@ -131,9 +131,9 @@ public class MyFontAnimation : MonoBehaviour
 
         // Rendering at the target size scaled down looks like the start size, e.g. 16/48 gives a
         // scale of 0.333 that tweens up to 1.
-        var adjust_time = (m_from_font *1.0f / m_to_font);
+        var start_scale = (m_from_font *1.0f / m_to_font);
 
-        m_label.transform.localScale = new Vector3(adjust_time, adjust_time, adjust_time);
+        m_label.transform.localScale = new Vector3(start_scale, start_scale, start_scale);
 
         var tween = m_label.transform.DOScale(Vector3.one, m_font_duration);
 
@@ -156,7 +156,7 @@ public class MyFontAnimation : MonoBehaviour
             m_label.text = m_text_list[m_text_list.Count - 1];
         }
         m_label.transform.localScale = Vector3.one;
-        tween = m_label.transform.DOScale(new Vector3(adjust_time,adjust_time,adjust_time), m_font_duration)
+        tween = m_label.transform.DOScale(new Vector3(start_scale,start_scale,start_scale), m_font_duration)
             .OnComplete(() =>
             {
                 m_label.transform.localScale = Vector3.one;
