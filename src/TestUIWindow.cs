@@ -143,10 +143,10 @@ public class TestUIWindow : MonoBehaviour
             // Exact type match, so subclasses of LYScrollView are skipped.
             if (t == typeof(LYScrollView))
             {
-                var marquees = item.transform.GetComponentsInChildren<RenderContainer>(true);
-                foreach (var marquee in marquees)
+                var containers = item.transform.GetComponentsInChildren<RenderContainer>(true);
+                foreach (var container in containers)
                 {
-                    if (marquee.m_is_dirty)
+                    if (container.m_is_dirty)
                         return true;
                 }
             }
