@@ -279,12 +279,12 @@ public class WindowManager : Manager
                         }
 
 
-                        var future_guild_bg = Util.GetAllTransContains(cc, "_content_bg");
+                        var content_bg_list = Util.GetAllTransContains(cc, "_content_bg");
                         //成员的UITexture会一同高度变化, 其他的任然居中
                         int _j = 0;
-                        for (; _j < future_guild_bg.Count; ++_j)
+                        for (; _j < content_bg_list.Count; ++_j)
                         {
-                            var bg = future_guild_bg[_j];
+                            var bg = content_bg_list[_j];
 
                             UIWidget sprite = bg.GetComponent<UIWidget>();
                             //注意UIWidget的size和pivot属性
