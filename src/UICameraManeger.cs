@@ -177,7 +177,7 @@ public class UICameraManeger
 	{
 		// Walks up the parents until a node whose name contains WindowManager.WINDOW_END is found.
 		// It returns null when no ancestor matches.
-		while ((bool)trans)
+		while (trans)
 		{
 			if (trans.name.Contains(WindowManager.WINDOW_END))
 			{
