@@ -46,7 +46,7 @@ public class LYSvrMapUtil
                 }
                 else
                 {
-                    Action<object, Transform> a = delegate(object arg1, Transform obj_trans)
+                    Action<object, Transform> on_loaded = delegate(object arg1, Transform obj_trans)
                     {
                         Transform parent = (Transform)arg1;
                         s_prefab_pool.AddItem(obj_trans, true);
@@ -59,7 +59,7 @@ public class LYSvrMapUtil
                         tran.localPosition = Vector3.zero;
                     };
                     s_loading_dict[root_trans] = prefab_name;
-                    ResMgr.LoadPrefab(path + prefab_name, a, root_trans, s_prefab_pool.GetParent().gameObject);
+                    ResMgr.LoadPrefab(path + prefab_name, on_loaded, root_trans, s_prefab_pool.GetParent().gameObject);
                 }
             }
         }
