@@ -11,7 +11,6 @@ public class LYViewDoc : MonoBehaviour
 	public void Init()
 	{
 		m_item_list.Clear();
-		var doc_split_string = string.Empty;
 		var list = m_doc.Split('\n');
 		if(list != null)
 		{
