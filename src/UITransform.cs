@@ -328,18 +328,18 @@ public class UITransform
 	{
 		get
 		{
-			UILabel texture = Util.GetOneWidget<UILabel>( m_trans );
-			if( texture != null )
-				return new Vector2( texture.width, texture.height );
+			UILabel label = Util.GetOneWidget<UILabel>( m_trans );
+			if( label != null )
+				return new Vector2( label.width, label.height );
 			return new Vector2();
 		}
 		set
 		{
-			UILabel texture = Util.GetOneWidget<UILabel>( m_trans );
-			if( texture != null )
+			UILabel label = Util.GetOneWidget<UILabel>( m_trans );
+			if( label != null )
 			{
-				texture.width = (int)value.x;
-				texture.height = (int)value.y;
+				label.width = (int)value.x;
+				label.height = (int)value.y;
 			}
 		}
 	}
@@ -349,20 +349,20 @@ public class UITransform
 	{
 		get
 		{
-			UILabel texture = Util.GetOneWidget<UILabel>( m_trans );
-			if( texture != null )
+			UILabel label = Util.GetOneWidget<UILabel>( m_trans );
+			if( label != null )
 			{
-				return texture.fontSize;
+				return label.fontSize;
 			}
 			// 16 is the size reported when the Transform holds no UILabel.
 			return 16;
 		}
 		set
 		{
-			UILabel texture = Util.GetOneWidget<UILabel>( m_trans );
-			if( texture != null )
+			UILabel label = Util.GetOneWidget<UILabel>( m_trans );
+			if( label != null )
 			{
-				texture.fontSize = value;
+				label.fontSize = value;
 			}
 		}
 	}
@@ -378,10 +378,10 @@ public class UITransform
 	{
 		set
 		{
-			UISlider texture = Util.GetOneWidget<UISlider>( m_trans );
-			if( texture != null )
+			UISlider slider = Util.GetOneWidget<UISlider>( m_trans );
+			if( slider != null )
 			{
-				texture.numberOfSteps = value;
+				slider.numberOfSteps = value;
 			}
 		}
 	}
@@ -627,10 +627,10 @@ public class UITransform
 			}
 			else
 			{
-				UISprite texture = transform.gameObject.GetComponent<UISprite>();
-				if( texture != null )
+				UISprite sprite = transform.gameObject.GetComponent<UISprite>();
+				if( sprite != null )
 				{
-					texture.fillAmount = value;
+					sprite.fillAmount = value;
 				}
 				else 
 				{
