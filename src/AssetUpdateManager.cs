@@ -714,10 +714,10 @@ public class AssetUpdateManager
 
                 byte[] save_buf = bytes;
                 int save_buf_len = bytes.Length;
-                // FORCE_ZIP_NAME is ".zip", so this tests for the zip feature. A ".zip" item is
+                // Items are tested for the zip and compress features. A ".zip" item is
                 // unpacked whole. A ".compress" item is unpacked into a shared 3,072,000-byte
                 // buffer (1024 * 1000 * 3), and only unip_len bytes of it are written.
-                bool has_header = HasFeature(server_item, FORCE_ZIP_NAME);
+                bool has_header = HasFeature(server_item, FEATURE_ZIP);
                 bool has_compress = HasFeature(server_item, FEATURE_COMPRESS);
                 bool save_result = false;
 
@@ -1463,9 +1463,9 @@ public class AssetUpdateManager
                     }
                 }
 
-                // Status 2 is the only value treated as success here. Any other status sends the
+                // Only DOWN_SUCESS counts as success here. Any other status sends the
                 // asset to the redownload queue.
-                if (item.m_down_load_status == 2)
+                if (item.m_down_load_status == (int)DownloadAssetInfo.DOWNLOAD_STATUS.DOWN_SUCESS)
                 {
                     success_list.Add(item);
                 }

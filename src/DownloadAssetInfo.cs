@@ -5,7 +5,7 @@
 public class DownloadAssetInfo
 {
     /// <summary>
-    /// DOWN_SUCESS must stay 2: AssetUpdateManager.HandleDownloadList tests the status against 2.
+    /// AssetUpdateManager.HandleDownloadList treats only DOWN_SUCESS as success.
     /// </summary>
     public enum DOWNLOAD_STATUS
     {
