@@ -95,11 +95,11 @@ public class AssetUpdateClient
             }
 
         }
-        catch (Exception model)
+        catch (Exception ex)
         {
             // Any exception ends the thread after reporting; Init must be called again to restart
             // it.
-            BuglyAgent.ReportException(model, "ProcessAssetsLoading2SaveFile Error!");
+            BuglyAgent.ReportException(ex, "ProcessAssetsLoading2SaveFile Error!");
         }
         Debuger.Log("[Download] Thread Stop");
     }

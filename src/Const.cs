@@ -275,11 +275,11 @@ public class Const
     /// <summary>
     /// A missing field leaves the current value untouched, so the static default stays in force.
     /// </summary>
-    public static void SetBoolValue(JSONObject json, ref bool valuef, string f_name)
+    public static void SetBoolValue(JSONObject json, ref bool value, string f_name)
     {
         if (json.HasField(f_name))
         {
-            valuef = json[f_name].b;
+            value = json[f_name].b;
         }
     }
 

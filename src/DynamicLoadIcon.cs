@@ -17,7 +17,7 @@ public class DynamicLoadIcon : MonoBehaviour
     [SerializeField]
     private UITexture m_tex;
     [SerializeField]
-    private Vector4 m_size;
+    private Vector4 m_border;
     [SerializeField]
     private UIBasicSprite.Type m_tex_type;
     [SerializeField]
@@ -45,7 +45,7 @@ public class DynamicLoadIcon : MonoBehaviour
             m_tex = transform.GetComponent<UITexture>();
             if (m_tex != null)
             {
-                m_tex.border = m_size;
+                m_tex.border = m_border;
                 m_tex.type = m_tex_type;
             }
             m_has_init = false;
@@ -72,7 +72,7 @@ public class DynamicLoadIcon : MonoBehaviour
                 m_tex = transform.GetComponent<UITexture>();
                 if(m_tex != null)
                 {
-                    m_tex.border = m_size;
+                    m_tex.border = m_border;
                     m_tex.type = m_tex_type;
                 }
             }
@@ -122,7 +122,7 @@ public class DynamicLoadIcon : MonoBehaviour
             m_tex = transform.GetComponent<UITexture>();
             if (m_tex != null)
             {
-                m_size = m_tex.border;
+                m_border = m_tex.border;
                 m_tex_type = m_tex.type;
                 m_tex.border = new Vector4(6, 6, 6, 6);
                 m_tex.type = UIBasicSprite.Type.Focus;

@@ -120,7 +120,7 @@ public class ResourceManager : Manager {
     }
 
     public static GameObject LoadInstantiate(string path) {
-        GameObject go = (GameObject)(object)Load(path);
+        GameObject go = (GameObject)Load(path);
         if (go != null) {
             GameObject newGo = GameObject.Instantiate(go) as GameObject;
             newGo.name = go.name;
