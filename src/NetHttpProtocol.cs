@@ -146,7 +146,6 @@ public class NetHttpProtocol : MonoBehaviour
         // Removal is done after the loop because changing a Dictionary during foreach throws.
         for (int i = 0; i < remove_list.Count; i++)
         {
-            NetReq req = remove_list[i];
             m_session_hash.Remove(remove_list[i].m_seq_num);
         }
     }

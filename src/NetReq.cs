@@ -52,7 +52,7 @@ public class NetReq
     private static StringBuilder m_encry_builder = new StringBuilder(Const.GET_PARAM_LENGTH);
     
     //socket
-    public int m_service_type = 2003;//default services_type
+    public int m_service_type = (int)SERVICES_TYPE.Client_Main;//default services_type
     public bool m_is_socket = false;
     private string m_custom_param = string.Empty;
     public int m_uid;

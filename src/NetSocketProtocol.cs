@@ -116,7 +116,7 @@ public class NetSocketProtocol : MonoBehaviour
 
 		for( int i = 0; i < removeList.Count; ++i )
 		{
-			RemoveRequest( (int)removeList[i].m_seq_num );
+			RemoveRequest( removeList[i].m_seq_num );
 		}
 	}
 
@@ -260,7 +260,7 @@ public class NetSocketProtocol : MonoBehaviour
 
 		for( int i = 0; i < removeList.Count; ++i )
 		{
-			m_session_hash.Remove( (int)removeList[i].m_seq_num );
+			m_session_hash.Remove( removeList[i].m_seq_num );
 		}
 	}
 
@@ -347,7 +347,7 @@ public class NetSocketProtocol : MonoBehaviour
 
 		for( int i = 0; i < removeList.Count; ++i )
 		{
-			m_session_hash.Remove( (int)removeList[i].m_seq_num );
+			m_session_hash.Remove( removeList[i].m_seq_num );
 		}
 	}
 
@@ -413,7 +413,7 @@ public class NetSocketProtocol : MonoBehaviour
 			if( kv.Value.CanRequest() && NetSocket.IsConnected() )
 			{
 				NetReq nr = kv.Value.GetRequest();
-				NetSocket.AddPackage( (int)nr.m_seq_num, new Package( nr ) );
+				NetSocket.AddPackage( nr.m_seq_num, new Package( nr ) );
 
 				nr.m_status = (int)REQUEST_STATUS.SENT;
 			}

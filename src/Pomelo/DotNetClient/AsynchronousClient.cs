@@ -170,15 +170,15 @@ namespace Pomelo.DotNetClient {
             lock (m_protocol_lock)
             {
                 Package pkg = PackageProtocol.decode(bytes);
-                if (pkg.m_is_invalid_pkg)
+                if (pkg.m_is_valid_pkg)
                 {
 					if(pkg.m_response_list[0].service_type == 2002){
 						return ;
-					}else if(pkg.m_response_list[0].service_type == 2004 || pkg.m_response_list[0].service_type == 2011 || pkg.m_response_list[0].service_type == 2013 || pkg.m_response_list[0].service_type == 2006)
+					}else if(pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_NET_UPDATE || pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_BEGIN_DATA_UPDATE || pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_END_DATA_UPDATE || pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_KEEP_ALIVE)
                     {
                         AddReceivePackage(pkg);
                     }
-                    else if (pkg.m_response_list[0].service_type == 2008 || pkg.m_response_list[0].service_type == 2015 || pkg.m_response_list[0].service_type == 2014)
+                    else if (pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_DB_UPDATED || pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_SERVER_REBOOT || pkg.m_response_list[0].service_type == (int)SERVICE_TYPE.CLIENT_NTF_KICK_OUT)
                     {
                         AddReceivePackage(pkg);
                     }

@@ -19,7 +19,7 @@ namespace Pomelo.DotNetClient
         /// Stays true unless decode meets a bad section length, a failed decompression or a failed
         /// deserialize. On those it is set false and m_response_list is set to null.
         /// </summary>
-        public bool m_is_invalid_pkg = true;
+        public bool m_is_valid_pkg = true;
 
         public Package()
         {
@@ -195,7 +195,7 @@ namespace Pomelo.DotNetClient
                     if (offset + data_len > tot_len)
                     {
                         Debuger.Log("response pacakge lenght error, datalen:" + data_len + ", total len:" + tot_len);
-                        pkg.m_is_invalid_pkg = false;
+                        pkg.m_is_valid_pkg = false;
                         pkg.m_response_list = null;
                         return pkg;
                     }
@@ -213,7 +213,7 @@ namespace Pomelo.DotNetClient
                             {
                                 //解压缩失败
                                 Debuger.Log("[uncompress package error], ret code:" + size);
-                                pkg.m_is_invalid_pkg = false;
+                                pkg.m_is_valid_pkg = false;
                                 pkg.m_response_list = null;
                                 return pkg;
                             }
@@ -232,7 +232,7 @@ namespace Pomelo.DotNetClient
                         }
                         catch (Exception ex)
                         {
-                            pkg.m_is_invalid_pkg = false;
+                            pkg.m_is_valid_pkg = false;
                             pkg.m_response_list = null;
                             Debuger.Log("[decode package error]: deserialize failed," + ex.Message);
                             return pkg;
