@@ -21,33 +21,33 @@ public class AccountLoginModel
          if (tb != null && tb.m_data != null)
          {
              //解析登录数据.
-             JSONObject obj_pay_data = new JSONObject(tb.m_data, false);
-             return obj_pay_data["rid"].str;
+             JSONObject obj_login_data = new JSONObject(tb.m_data, false);
+             return obj_login_data["rid"].str;
          }
          return string.Empty;
      }
      //请求登录邮件.
      public static NetReq RequestLogin(string email, string password)
      {
-         NetReq file = new NetReq(Const.s_account_url, "login", (short)NetMsgCode.MailLoginReq);
+         NetReq req = new NetReq(Const.s_account_url, "login", (short)NetMsgCode.MailLoginReq);
 
          string s_md5 = password + "PASSWORD_SALT";
-         byte[] sResult0 = Encoding.Default.GetBytes(s_md5);
-         password = LYUtil.GetMd5(sResult0).ToUpper();
+         byte[] bytes = Encoding.Default.GetBytes(s_md5);
+         password = LYUtil.GetMd5(bytes).ToUpper();
 
-         file.AddParam("key0", email);
-         file.AddParam("key1", password);
-         file.AddParam("key2", string.Empty);
-         file.AddParam("key3", Const.ACCOUNT_LOGIN_PLATFROM);
-         return file;
+         req.AddParam("key0", email);
+         req.AddParam("key1", password);
+         req.AddParam("key2", string.Empty);
+         req.AddParam("key3", Const.ACCOUNT_LOGIN_PLATFROM);
+         return req;
      }
 
      //请求发送忘记密码邮件.
      public static NetReq RequestForgetPassword(string email)
      {
-         NetReq file = new NetReq(Const.s_account_url, "forget_passwd", ((short)NetMsgCode.MailLoginReq));
+         NetReq req = new NetReq(Const.s_account_url, "forget_passwd", ((short)NetMsgCode.MailLoginReq));
 
-         file.AddParam("key0", email);
-         return file;
+         req.AddParam("key0", email);
+         return req;
      }//end public static NetReq RequestForgetPassword(string email)
 }

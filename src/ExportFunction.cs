@@ -77,10 +77,10 @@ public class ExportFunction
     {
         if (activityContext == null)
         {
-            AndroidJavaClass jcPlane = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            if (jcPlane != null)
+            AndroidJavaClass jcPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            if (jcPlayer != null)
             {
-                activityContext = jcPlane.GetStatic<AndroidJavaObject>("currentActivity");
+                activityContext = jcPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             }
             else
             {

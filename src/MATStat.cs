@@ -20,14 +20,14 @@ public class MATStat : MonoBehaviour
 	public static void TrackDailyFirstOpen()
 	{
         string info_file = Util.GetPersistentDataPath() + "/track_info.txt";
-        DirectoryInfo direction = new DirectoryInfo(Util.GetPersistentDataPath());
+        DirectoryInfo directory = new DirectoryInfo(Util.GetPersistentDataPath());
         bool exist = true;
-        if (!direction.Exists)
+        if (!directory.Exists)
         {
-            direction.Create();
+            directory.Create();
         }
-        FileInfo siz = new FileInfo(info_file);
-        if (!siz.Exists)
+        FileInfo track_file = new FileInfo(info_file);
+        if (!track_file.Exists)
         {
             exist = false;
         }
