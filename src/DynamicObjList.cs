@@ -98,7 +98,7 @@ public partial class DynamicObjList
     /// The parent's children become pool templates; children named "drag_item" are kept apart as
     /// extra items that follow the last row.
     /// </summary>
-    public void Init(Transform panel, Transform parent, float height = 0, float weight = 0, int line_num = 1, ScrollDirection cur_direction = ScrollDirection.Vertical, bool force_bounds = false)
+    public void Init(Transform panel, Transform parent, float height = 0, float width = 0, int line_num = 1, ScrollDirection cur_direction = ScrollDirection.Vertical, bool force_bounds = false)
     {
         m_cur_root = panel;
         cur_parent = parent;
@@ -124,7 +124,7 @@ public partial class DynamicObjList
         }
         create_item_line_num = line_num;
         create_item_height = height;
-        create_item_width = weight;
+        create_item_width = width;
         m_direction = cur_direction;
         cur_dragable_camera = CreateCamera(panel, cur_direction);
         if (cur_dragable_camera == null)

@@ -22,7 +22,7 @@ public class ObjInstantian
     private List<bool> item_in_use_list = new List<bool>();             //item是否使用中
     private GameObject instantiate_obj;                 //实例化原型        
     private float create_item_height;
-    private float create_item_weight;
+    private float create_item_width;
     private float create_item_line_num;
     private string create_item_name;
 
@@ -48,7 +48,7 @@ public class ObjInstantian
     private string m_last_trans_ui_name = string.Empty;
 
     //通过获取父节点上子节点初始化
-    public void Init(Transform parent, GameObject instantiate, float height = 0, float weight = 0, int line_num = 1)
+    public void Init(Transform parent, GameObject instantiate, float height = 0, float width = 0, int line_num = 1)
     {
         // If the prototype is a direct child of parent, a clone becomes the template and the child
         // is destroyed, so it never shows as an item; otherwise the given object itself is the
@@ -71,12 +71,12 @@ public class ObjInstantian
         }
         else
         {
-            instantiate_obj = GameObject.Instantiate(transform_temp.gameObject) as GameObject;
+            instantiate_obj = GameObject.Instantiate(transform_temp.gameObject);
             create_item_name = transform_temp.name;
             GameObject.DestroyImmediate(transform_temp.gameObject);
         }
         create_item_height = height;
-        create_item_weight = weight;
+        create_item_width = width;
         create_item_line_num = line_num;
     }
 
@@ -86,7 +86,7 @@ public class ObjInstantian
     /// <param name="height"></param>
     /// <param name="line_num"></param>
     /// <param name="force_bouns"></param>
-    public void Init(Transform parent,float height = 0,float weight = 0, int line_num = 1, bool force_bouns = false)
+    public void Init(Transform parent,float height = 0,float width = 0, int line_num = 1, bool force_bouns = false)
     {
         // Every existing child becomes a hidden, free slot and the first child is the template, so
         // parent must have at least one child. Unless force_bouns is set, the item size is
@@ -107,14 +107,14 @@ public class ObjInstantian
         if (force_bouns)
         {
             create_item_height = height;
-            create_item_weight = weight;
+            create_item_width = width;
         }
         else
         {
             Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(create_item_list[0],true);
 
             create_item_height = bounds.size.y;
-            create_item_weight = bounds.size.x;
+            create_item_width = bounds.size.x;
         }
     }
 
@@ -167,7 +167,7 @@ public class ObjInstantian
                 float between_offset = 0;
                 // Row-major grid, rows going down, with centres half a height below the parent.
                 // Example: line_num 3, width 100, height 50, i 4 gives (100, -75).
-                transform_temp.localPosition = new Vector3((i % create_item_line_num) * create_item_weight,-(int)(i / create_item_line_num) * (create_item_height + between_offset) - (0.5f * create_item_height),0);
+                transform_temp.localPosition = new Vector3((i % create_item_line_num) * create_item_width,-(int)(i / create_item_line_num) * (create_item_height + between_offset) - (0.5f * create_item_height),0);
             }
             transform_temp.localEulerAngles = Vector3.zero;
             Util.SetLayer(transform_temp.gameObject, cur_parent.gameObject.layer);
@@ -317,13 +317,13 @@ public class ObjInstantian
         for (int i = parent.childCount - 1; i >= 0; --i)
         {
             Transform trans_temp = parent.GetChild(i);
-            UIWidget widger = trans_temp.gameObject.AddComponent<UIWidget>();
+            UIWidget widget = trans_temp.gameObject.AddComponent<UIWidget>();
             for (int j = item_list.Count - 1; j >= 0; --j)
             {
                 Item cur_item = item_list[j];
                 if (cur_item.m_name == trans_temp.name)
                 {
-                    widger.SetRect(0, 0, item_list[j].m_width, item_list[j].m_height);
+                    widget.SetRect(0, 0, item_list[j].m_width, item_list[j].m_height);
                     List<Transform> list_temp = new List<Transform>();
                     if (m_has_create_trans_dict.ContainsKey(j))
                     {
@@ -398,20 +398,20 @@ public class ObjInstantian
 
 
         float height = m_item_list[obj_index].m_height;
-        float weight = m_item_list[obj_index].m_width;
+        float width = m_item_list[obj_index].m_width;
         int line_num = m_item_list[obj_index].m_line_num;
 
 
 
         // Centres each row on the parent: line_num 3 and width 100 give an offset of -100, so
         // columns sit at -100, 0 and 100.
-        Vector3 temp_parent_offset = new Vector3((-1) * ((line_num - 1)) * (weight / 2.0f), 0, 0);
+        Vector3 temp_parent_offset = new Vector3((-1) * ((line_num - 1)) * (width / 2.0f), 0, 0);
 
 
 
 
         // for no repition trans
-        int True_items_count = create_trans_list_with_current_type_obj.Count - used_trans_list_with_current_type_obj.Count;
+        int free_items_count = create_trans_list_with_current_type_obj.Count - used_trans_list_with_current_type_obj.Count;
 
 
 
@@ -422,7 +422,7 @@ public class ObjInstantian
         // those is the first instance cloned.
         for (int i = 0, j = need_num; i < j; ++i)
         {
-            if (i < True_items_count)
+            if (i < free_items_count)
             {
                 // Used instances are always a prefix of the created list, so the next free one
                 // sits at index used count.
@@ -469,7 +469,7 @@ public class ObjInstantian
                 }
             }
 
-            current_using_transform.localPosition = new Vector3((i % line_num) * weight, -m_insert_position_y, 0) 
+            current_using_transform.localPosition = new Vector3((i % line_num) * width, -m_insert_position_y, 0) 
                                                         + temp_parent_offset;
             current_using_transform.localEulerAngles = Vector3.zero;
 
