@@ -145,11 +145,11 @@ public class DynamicItemPool
     /// </summary>
     private string RemoveParamList(string name)
     {
-        int num = name.IndexOf('[');
-        int num2 = name.LastIndexOf(']');
-        if (num >= 0 && num2 > num)
+        int head = name.IndexOf('[');
+        int last = name.LastIndexOf(']');
+        if (head >= 0 && last > head)
         {
-            name = name.Remove(num, num2 - num + 1);
+            name = name.Remove(head, last - head + 1);
         }
         return name;
     }

@@ -270,12 +270,11 @@ public partial class DynamicObjList
             cur_dragable_camera.gameObject.SetActive(false);
         }
         Transform go = null;
-        int need = need_num;
-        int camera_count = create_item_list.Count;
+        int created_count = create_item_list.Count;
 
-        for (int i = 0; i < need; i++)
+        for (int i = 0; i < need_num; i++)
         {
-            if (i < camera_count)
+            if (i < created_count)
             {
                 go = create_item_list[i];
             }
