@@ -99,9 +99,9 @@ public class LYGrid : MonoBehaviour
     /// out. Pending items from AddItems replace the shown ones, and the old rows go back to the
     /// pool first.
     /// </summary>
-    public void UpdateView(int col_num, int rhl)
+    public void UpdateView(int col_num, int highlight_row_idx)
     {
-        m_highlight_row_idx = rhl;
+        m_highlight_row_idx = highlight_row_idx;
         if (col_num != m_last_col_num)                                                                                          // 列数必须是最先知道的
         {
             InitGrid(col_num);

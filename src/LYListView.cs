@@ -979,18 +979,18 @@ public class LYListView : LYScrollView
         {
             Item first_item = null;
             Item last_item = null;
-            int rate = 0;
+            int placed_count = 0;
             if (m_drag_forward)
             {
                 first_item = m_item_list[0];
                 last_item = m_item_list[m_generate_place_item_extreme_idx];
-                rate = m_generate_place_item_extreme_idx + 1;
+                placed_count = m_generate_place_item_extreme_idx + 1;
             }
             else
             {
                 first_item = m_item_list[m_generate_place_item_extreme_idx];
                 last_item = m_item_list[m_item_list.Count - 1];
-                rate = m_item_list.Count - m_generate_place_item_extreme_idx;
+                placed_count = m_item_list.Count - m_generate_place_item_extreme_idx;
             }
 
             left_corner = first_item.m_position + new Vector3(-first_item.m_size.x * 0.5f - first_item.m_margin.x, first_item.m_size.y * 0.5f, 0);
@@ -1002,7 +1002,7 @@ public class LYListView : LYScrollView
             // scaled by total count over placed count. For example, 40 placed of 200 spanning 2000
             // units gives an estimated length of 10000. The estimate changes as more items are
             // placed.
-            float ratio = m_item_list.Count * 1f / rate;
+            float ratio = m_item_list.Count * 1f / placed_count;
             if (m_dirction == ScrollDirction.Horizontal)
             {
                 size = new Vector3(size.x * ratio, size.y, 0);

@@ -313,9 +313,9 @@ public class LYMarquee : MonoBehaviour
             var tmp_array = item.Split(':');
             // Item entries are "childNumber:count" with a 1-based child number, so "2:3" means
             // three items from the second child.
-            var tmp = int.Parse(tmp_array[0]) - 1;
+            var child_idx = int.Parse(tmp_array[0]) - 1;
             var tmp_count = int.Parse(tmp_array[1]);
-            AddItems(m_objects_panel_trans.GetChild(tmp).name, new object[tmp_count], null, false);
+            AddItems(m_objects_panel_trans.GetChild(child_idx).name, new object[tmp_count], null, false);
         }
 
         // These defaults remain when m_editor_data has fewer fields than expected.

@@ -411,8 +411,7 @@ public class LYScrollView : MonoBehaviour
     }
     protected Vector3 ViewportSize()
     {
-		var size = m_box_collider.size;
-		return size;
+		return m_box_collider.size;
 	}
 	
     protected void AddDragCamera(Transform parnet)
