@@ -98,7 +98,7 @@ public partial class DynamicObjList
     /// The parent's children become pool templates; children named "drag_item" are kept apart as
     /// extra items that follow the last row.
     /// </summary>
-    public void Init(Transform panel, Transform parent, float height = 0, float weight = 0, int line_num = 1, ScrollDirection cur_direction = ScrollDirection.Vertical, bool force_bounds = false)
+    public void Init(Transform panel, Transform parent, float height = 0, float width = 0, int line_num = 1, ScrollDirection cur_direction = ScrollDirection.Vertical, bool force_bounds = false)
     {
         m_cur_root = panel;
         cur_parent = parent;
@@ -124,7 +124,7 @@ public partial class DynamicObjList
         }
         create_item_line_num = line_num;
         create_item_height = height;
-        create_item_width = weight;
+        create_item_width = width;
         m_direction = cur_direction;
         cur_dragable_camera = CreateCamera(panel, cur_direction);
         if (cur_dragable_camera == null)
@@ -270,12 +270,11 @@ public partial class DynamicObjList
             cur_dragable_camera.gameObject.SetActive(false);
         }
         Transform go = null;
-        int need = need_num;
-        int camera_count = create_item_list.Count;
+        int created_count = create_item_list.Count;
 
-        for (int i = 0; i < need; i++)
+        for (int i = 0; i < need_num; i++)
         {
-            if (i < camera_count)
+            if (i < created_count)
             {
                 go = create_item_list[i];
             }
